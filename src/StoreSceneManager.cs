@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class StoreSceneManager : MonoBehaviour
+{
+    private string sceneToLoad;
+
+	public GameObject LoadingScreen;
+	// Use this for initialization
+	void Start ()
+    {
+        sceneToLoad = PlayerPrefs.GetString("LastScene");
+	}
+	
+	public void LoadPreviousScene()
+    {
+		LoadingScreen.SetActive(true);
+		// Loads by build index 1. The loading screen is switched on first so it shows during the
+		// change.
+		SceneManager.LoadScene(1);
+
+	}
+
+	public void LoadLevelSelectionScene()
+	{
+		LoadingScreen.SetActive(true);
+		// Loads by name, so "LevelSelection" must be listed in the build settings.
+		SceneManager.LoadScene("LevelSelection");
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/UI/Empty")]
+public class TownBuilder_EmptyUIClass : GuiWindow
+{
+}

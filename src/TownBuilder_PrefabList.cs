@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TownBuilder_PrefabList : MonoBehaviour
+{
+    public List<GameObject> PrefabList;
+}
