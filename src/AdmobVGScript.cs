@@ -62,7 +62,7 @@ public class AdmobVGScript : MonoBehaviour {
 
 
 		if (interstitial.IsLoaded()){
-			AdsHandler.Instance.admobadspreloaded = true;
+			Torlarix_AdsHandler.Instance.admobadspreloaded = true;
 		}
 
 
@@ -81,7 +81,7 @@ public class AdmobVGScript : MonoBehaviour {
 	{	
 		Debug.Log(this.GetType()+ "- OnAdLoaded() was fired "   );
 
-		AdsHandler.Instance.admobadspreloaded = true;
+		Torlarix_AdsHandler.Instance.admobadspreloaded = true;
 	}
 
 	void _interstitial_OnAdLeavingApplication (object sender, EventArgs e)
@@ -104,7 +104,7 @@ public class AdmobVGScript : MonoBehaviour {
 	{	
 		Debug.Log(this.GetType()+ "- OnAdFailedToLoad() was fired "   );
 
-		AdsHandler.Instance.admobadspreloaded = false;
+		Torlarix_AdsHandler.Instance.admobadspreloaded = false;
 
 
 

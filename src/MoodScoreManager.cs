@@ -138,7 +138,7 @@ public class MoodScoreManager : MonoBehaviour
             return;
         }
 
-        ProcessMoodEvent(LastMood.score < 0 ? MoodEvent.IS_QUIT : MoodEvent.IS_BackToMenu);
+        ProcessMoodEvent(LastMood.score < 0 ? MoodEvent.GameExitFrustrated : MoodEvent.GameExitNatural);
     }
 
     void SaveScores()

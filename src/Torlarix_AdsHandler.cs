@@ -18,6 +18,8 @@ public class Torlarix_AdsHandler : MonoBehaviour
 
     private InterstitialAd _AdmobInterstitialAd;
 
+    public bool admobadspreloaded;
+
 
 
     //Admob//

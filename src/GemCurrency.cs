@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class GemCurrency : MonoBehaviour
+{
+    public static GemCurrency _instance;
+    public static GemCurrency Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<GemCurrency>();
+
+                if (_instance == null)
+                {
+                    GameObject go = new GameObject("GemCurrency");
+                    _instance = go.AddComponent<GemCurrency>();
+                }
+            }
+
+            return _instance;
+        }
+    }
+
+    public float Balance { get; private set; }
+
+    public void Awake()
+    {
+        Balance = SaveAndLoad.Instance.GetGemCount();
+    }
+
+    public void AddGems(int amount, string reason)
+    {
+        Debug.Log("Gems given " + amount + " for " + reason);
+        Balance += amount;
+        SaveAndLoad.Instance.SaveGemCount(Balance);
+    }
+
+    public void SpendGems(int amount, string reason)
+    {
+        if (Balance >= amount)
+        {
+            Debug.Log("Gems spent " + amount + " for " + reason);
+            Balance -= amount;
+            SaveAndLoad.Instance.SaveGemCount(Balance);
+
+            MoodScoreManager.instance.ProcessMoodEvent(MoodEvent.gemsPurchase);
+        }
+    }
+
+    public bool CanAfford(int cost)
+    {
+        return Balance >= cost;
+    }
+}

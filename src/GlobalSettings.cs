@@ -1,0 +1,7 @@
+public class GlobalSettings
+{
+    public static readonly GlobalSettings Instance = new GlobalSettings();
+
+    public bool InTestMode;
+    public bool CanPlaceItems;
+}

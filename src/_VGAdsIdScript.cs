@@ -1,0 +1,4 @@
+public static class _VGAdsIdScript
+{
+    public const string _AdmobAndroidIntersetialID = "YOUR_ADMOB_INTERSTITIAL_ID";
+}

@@ -1,0 +1,4 @@
+public static class vg_interstitial
+{
+    public static string[] addcomarray = new string[0];
+}
