@@ -25,6 +25,7 @@ public class DemoTrackBuilder : MonoBehaviour {
 
      
         itemHolder.UserId = FirebaseAuthHandler.Instance.AuthId;
+        Singleton<SaveAndLoadHandler>.Instance.SaveTrack(itemHolder);
     }
 
     public void ReadInAllTracks(List<ItemHolder> tracks)

@@ -124,7 +124,6 @@ public class FirebaseRepo : ScriptableObject
 
     public Task PushAuthInfo(AuthData item, Action HandleSuccess = null, Action HandleFailure = null)
     {
-        item.authUid = "32423489349532052ndfgsdf";
         string json = JsonUtility.ToJson(item);
         return AuthInfoPath.GetReferenceFromRoot(FirebaseDatabase.DefaultInstance.RootReference)
             .Child(item.authUid)
@@ -423,7 +422,7 @@ public class FirebaseRepo : ScriptableObject
 
     public void RetriveTrackImageUrl(string trackId, Action<Uri> HandleSuccess, Action HandleFailure)
     {
-        FirebaseStorage.DefaultInstance.RootReference.Child("TrackImages").Child(trackId)
+        FirebaseStorage.DefaultInstance.RootReference.Child("TrackImages").Child(trackId + ".jpg")
             .GetDownloadUrlAsync().ContinueWith(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)

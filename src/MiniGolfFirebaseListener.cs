@@ -18,7 +18,7 @@ public class MiniGolfFirebaseListener : MonoBehaviour
 
     private void Start()
     {
-       
+        Path.GetReferenceFromRoot(FirebaseDatabase.DefaultInstance.RootReference).ChildAdded += OnChildAdded;
     }
 
     void OnDisable()

@@ -35,7 +35,8 @@ public class SaveAndLoadHandler : Singleton<SaveAndLoadHandler>
     /// <param name="track"></param>
     public void SaveTrack(ItemHolder track)
     {
-
+        miniGolfLocalRepo.SaveTrack(track);
+        miniGolfRepo.PushTrackData(track);
     }
 
     /// <summary>

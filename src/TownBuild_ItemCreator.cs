@@ -243,6 +243,9 @@ public class TownBuild_ItemCreator : MonoBehaviour
     {
         foreach (TownBuilder_Item jti in FindObjectsOfType<TownBuilder_Item>())
         {
+            jti.Selected();
+            jti.SellITem();
+            FindObjectOfType<JellyToenItem_SelectionFollow>().DeleteItem();
         }
     }
 

@@ -149,6 +149,7 @@ public class TownBuilder_Json_SaveSystem : MonoBehaviour
         AssignItemValues();
 
         string json = JsonUtility.ToJson(itemHolder);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, SceneManager.GetActiveScene().name + ".json"), json);
     }
 
     public void LoadItems()

@@ -64,6 +64,7 @@ public class TownBuilder_SelectableItems : MonoBehaviour
 
                 if (itemButton.InStockWindow.activeSelf)
                 {
+                    itemButton.DeductFromStock();
                     CreateSelectedItem(Vector3.zero);
                     hud.CloseHud();
                     return;

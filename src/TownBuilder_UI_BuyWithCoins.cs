@@ -44,6 +44,7 @@ public class TownBuilder_UI_BuyWithCoins : GuiWindow
 	{
 		OpenWindow(Vector3.down * 600f,0.5f);
         SetItemSprite(sprite);
+        SetItemPrice(cost);
 
 	}
 

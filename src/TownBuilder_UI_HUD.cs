@@ -55,6 +55,12 @@ public class TownBuilder_UI_HUD : GuiWindow {
     public void UpdateHudValues()
     {
         jellyTownSave = FindObjectOfType<TownBuilder_Json_SaveSystem>();
+        CoinsTXT.text = CurrencySystem.Instance.Balance.ToString("0");
+        StarsTXT.text = SaveAndLoad.Instance.GetTotalStars().ToString();
+        Chocolate.text = PlayerPrefs.GetInt("Chocolate").ToString();
+        Mallow.text = PlayerPrefs.GetInt("Mallow").ToString();
+        JellyCubes.text = PlayerPrefs.GetInt("JellyCubes").ToString();
+        Rock.text = PlayerPrefs.GetInt("Rock").ToString();
     }
 
     public void OpenHUD()

@@ -64,6 +64,7 @@ public class TrackSlotsController : MonoBehaviour
 
     private void HandleRetrivedTrackInfo(List<TrackInfoItemHolder> trackInfoList)
     {
+        activeTrackInfoItems = trackInfoList;
         StartCoroutine(PopulateSlots(trackInfoList));
     }
 
@@ -114,7 +115,7 @@ public class TrackSlotsController : MonoBehaviour
     {
         UIManager.ShowUiElement("LoadingPanel", "TrackSlots");
         UIManager.HideUiElement("TrackListPanel", "TrackSlots");
-        PopulateSlots(activeTrackInfoItems);
+        StartCoroutine(PopulateSlots(activeTrackInfoItems));
     }
 
     public void AddExtraSlots(int trackCount = 0)

@@ -19,7 +19,7 @@ public class UnlockAllItems : MonoBehaviour
             TownBuilder_StockAndPricing stockAndPricing = tab.GetComponent<TownBuilder_StockAndPricing>();
             foreach (var item in stockAndPricing.itemsForSale)
             {
-                PlayerPrefs.SetString(item.name, "Unlocked");
+                PlayerPrefs.SetString(item.Icon.name + "Unlocked", "Unlocked");
             }
         }
     }

@@ -153,6 +153,7 @@ public class UnlockableItems : MonoBehaviour
             if (item.name == name)
             {
                 item.SetActive(true);
+                currentOpenBag = item;
             }
         }
     }

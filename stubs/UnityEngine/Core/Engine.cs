@@ -29,6 +29,8 @@ namespace UnityEngine
 
         public static void Reset(string persistentDataPath = null)
         {
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray())
+                if (go.isAsset) DestroyAsset(go); else InContext(() => DestroyNow(go));
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pending.Clear(); scenes.Clear();
             buildScenes = new string[0];
             activeScene = "";
@@ -239,6 +241,13 @@ namespace UnityEngine
                 c.gameObject.components.Remove(c);
             }
             else obj.destroyed = true;
+        }
+
+        static void DestroyAsset(GameObject go)
+        {
+            foreach (Transform child in go.transform.children) DestroyAsset(child.gameObject);
+            foreach (Component c in go.components) c.destroyed = true;
+            go.destroyed = true;
         }
 
         static void DestroyComponent(Component c)
