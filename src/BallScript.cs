@@ -321,12 +321,12 @@ public class BallScript : MonoBehaviour
 
     public void Victory()
     {
+        if (m_gameScript)
+            m_gameScript.Victory();
+
         // A kinematic body is not stopped here.
         if (!rb.isKinematic)
             StopBall();
-
-        if (m_gameScript)
-            m_gameScript.Victory();
     }
 
     /// <summary>
