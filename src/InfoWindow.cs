@@ -128,6 +128,8 @@ public class InfoWindow : MonoBehaviour
         {
             print("The IAP Code Was not emptyIAP CODE IS : " + IAPID);
             FindObjectOfType<Purchaser>().BuyItem(IAPID);
+            CloseWindow();
+            return;
         }
         PlayerPrefs.SetString(OpenTab, Icon.sprite.name);
         CurrencySystem.Instance.SpendMoney(int.Parse(Cost.text));
