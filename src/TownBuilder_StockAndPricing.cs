@@ -62,6 +62,22 @@ public class TownBuilder_StockAndPricing : MonoBehaviour
 
             createdItems.Add(prefab);
 
+            if (item.Icon != null)
+            {
+                if (item.Icon.name == "thumb_tree_bubblePink")
+                {
+                    if (!PlayerPrefs.HasKey("GaveFreeTree"))
+                    {
+                        PlayerPrefs.SetInt(item.name + "Stored", 3);
+                        PlayerPrefs.SetInt("GaveFreeTree", 1);
+                    }
+                }
+            }
+            else
+            {
+                Debug.LogWarning("Town Builder : We don't have an Icon for this item" + item.name);
+            }
+
             if (item.ComingSoon)
             {
                 button.ShowComingSoon();
@@ -87,21 +103,6 @@ public class TownBuilder_StockAndPricing : MonoBehaviour
                 button.ShowLocked();
             }
 
-            if (item.Icon != null)
-            {
-                if (item.Icon.name == "thumb_tree_bubblePink")
-                {
-                    if (!PlayerPrefs.HasKey("GaveFreeTree"))
-                    {
-                        PlayerPrefs.SetInt(item.name + "Stored", 3);
-                        PlayerPrefs.SetInt("GaveFreeTree", 1);
-                    }
-                }
-            }
-            else
-            {
-                Debug.LogWarning("Town Builder : We don't have an Icon for this item" + item.name);
-            }
         }
     }
 

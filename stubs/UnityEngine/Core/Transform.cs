@@ -78,6 +78,7 @@ namespace UnityEngine
         {
             if (parentValue != null) parentValue.children.Remove(this);
             parentValue = p;
+            if (p != null) p.children.Add(this);
         }
 
         public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
