@@ -136,7 +136,7 @@ public class TrackSlotPanel : MonoBehaviour
     public void PurchaseSlot() {
         if(CurrencySystem.Instance.Balance >= trackPrice) {
             CurrencySystem.Instance.SpendMoney(trackPrice);
-            int slotPurchased = PlayerPrefs.GetInt("TrackSlotsPurchasedCount", 3);
+            int slotPurchased = PlayerPrefs.GetInt("TrackSlotsPurchasedCount", 0);
             PlayerPrefs.SetInt("TrackSlotsPurchasedCount", ++slotPurchased);
 
             SetTrackInfo(trackId, string.Empty, 0, 0.0, "unlocked", null);

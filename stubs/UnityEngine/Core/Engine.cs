@@ -29,8 +29,9 @@ namespace UnityEngine
 
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray())
-                if (go.isAsset) DestroyAsset(go); else InContext(() => DestroyNow(go));
+            for (int pass = 0; pass < 3 && objects.Count > 0; pass++)
+                foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray())
+                    if (go.isAsset) DestroyAsset(go); else InContext(() => DestroyNow(go));
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pending.Clear(); scenes.Clear();
             buildScenes = new string[0];
             activeScene = "";
@@ -247,6 +248,7 @@ namespace UnityEngine
         {
             foreach (Transform child in go.transform.children) DestroyAsset(child.gameObject);
             foreach (Component c in go.components) c.destroyed = true;
+            objects.Remove(go);
             go.destroyed = true;
         }
 
