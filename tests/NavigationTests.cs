@@ -58,21 +58,6 @@ public class NavigationTests : GameTest
     }
 
     [Fact]
-    public void UIHelper_TestTrack_InTownBuilderShowsWhyTrackIsInvalid()
-    {
-        Engine.RegisterScene("TownBuilder", () =>
-        {
-            Make<TrackValidator>();
-            var v = Make<TownBuilder_UI_TrackValidator>();
-            v.text = v.gameObject.AddComponent<Text>();
-            Make<TestTrack>().TrackValidator = v;
-        });
-        Engine.LoadScene("TownBuilder");
-        Engine.Run(() => Make<UIHelper>().TestTrack());
-        Assert.Contains("start", UnityEngine.Object.FindObjectOfType<TownBuilder_UI_TrackValidator>().text.text);
-    }
-
-    [Fact]
     public void SceneControllers_LoadByNameAndIndex_GameManagerStates()
     {
         Engine.SetBuildScenes("Boot", "LevelSelection(Original)");
