@@ -3,29 +3,8 @@ using System.Threading.Tasks;
 using Firebase.Auth;
 using UnityEngine;
 
-public class FirebaseAuthHandler : MonoBehaviour
+public class FirebaseAuthHandler : Singleton<FirebaseAuthHandler>
 {
-    private static FirebaseAuthHandler _instance;
-
-    public static FirebaseAuthHandler Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<FirebaseAuthHandler>();
-
-                if (_instance == null)
-                {
-                    GameObject go = new GameObject("FirebaseAuthHandler");
-                    _instance = go.AddComponent<FirebaseAuthHandler>();
-                }
-            }
-
-            return _instance;
-        }
-    }
-
     public Action<string> OnUpdateStatus;
 
     public string AuthId

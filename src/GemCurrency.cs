@@ -1,27 +1,7 @@
 using UnityEngine;
 
-public class GemCurrency : MonoBehaviour
+public class GemCurrency : Singleton<GemCurrency>
 {
-    public static GemCurrency _instance;
-    public static GemCurrency Instance
-    {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<GemCurrency>();
-
-                if (_instance == null)
-                {
-                    GameObject go = new GameObject("GemCurrency");
-                    _instance = go.AddComponent<GemCurrency>();
-                }
-            }
-
-            return _instance;
-        }
-    }
-
     public float Balance { get; private set; }
 
     public void Awake()
