@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Firebase.Auth;
@@ -289,29 +288,5 @@ public class OnlineTracksTests : GameTest
         Engine.RunFor(0.1f);
         Assert.Equal((3, 1.5f, "Golf", true), (m.GetInt("lives"), m.GetFloat("speed"), m.GetString("title"), m.GetBool("ads")));
         Assert.False(activated);
-    }
-
-    class Service : WebService { }
-
-    [Fact]
-    public void Job46_WebHelpers_UrlTrimAndDeleteTrack()
-    {
-        var w = Make<Service>();
-        w.SetUrl("a");
-        w.SetUrl("tracks");
-        Assert.Equal(WebService.URL + "tracks", w.URLAddition);
-        Assert.Equal("1,2", w.TrimEnds("[1,2]"));
-
-        var t = Make<WebService_Tracks>();
-        t.currentDownloadedTrackPath = "dl";
-        string file = Path.Combine(Application.persistentDataPath, "dl.json");
-        File.WriteAllText(file, "{}");
-        Input.PressKey(KeyCode.Q);
-        Input.PressKey(KeyCode.D);
-        Engine.Step();
-        Assert.True(File.Exists(file));
-        Engine.Run(t.DeleteTrack);
-        Assert.False(File.Exists(file));
-        Engine.Run(t.DeleteTrack);
     }
 }

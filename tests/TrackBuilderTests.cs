@@ -271,6 +271,34 @@ public class TrackBuilderTests : GameTest
     }
 
     [Fact]
+    public void Job46_WebServiceTracks_KeysQAndDUploadAndDownloadTheLayout()
+    {
+        Scene();
+        New(house, 2, 3); New(tree, -4, 1);
+        Engine.RunFor(1);
+        Engine.Run(save.SaveItems);
+        var web = Make<WebService_Tracks>();
+        bool failed = false;
+        web.OnFailure = () => failed = true;
+        Input.PressKey(KeyCode.Q);
+        Engine.Step();
+        File.Delete(SaveFile);
+        foreach (var i in Items()) Object.Destroy(i.gameObject);
+        Input.PressKey(KeyCode.D);
+        Engine.RunFor(0.1f);
+        Assert.True(File.Exists(SaveFile));
+        Engine.Run(() => save.LoadItems("TownBuilder"));
+        Assert.Equal(new[] { "House", "Tree" }, Items().Select(i => i.name).OrderBy(n => n));
+        Engine.Run(web.DeleteTrack);
+        Assert.False(File.Exists(SaveFile) || failed);
+
+        Engine.Run(() => web.DownloadTrack("Nope"));
+        Engine.RunFor(0.1f);
+        Assert.True(failed);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Nope.json")));
+    }
+
+    [Fact]
     public void Job31_BuilderWindows_ShopToggleTabsHudMenuSettingsAndCoinScreen()
     {
         Scene();

@@ -1,25 +1,21 @@
-// Stand-in for UnityEngine's WWW: file:// read from disk at once, http(s) through HttpClient in the background; a coroutine can yield it.
+// Stand-in for UnityEngine's WWW: file:// reads from disk; an http(s) URL goes to a plain in-memory
+// stand-in of the track web service (no network): a post stores its body under the URL, a get answers
+// the last body stored there or "404 Not Found". Either is done at once; a coroutine can yield it.
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        static readonly HttpClient http = new HttpClient();
-        readonly CancellationTokenSource cancel = new CancellationTokenSource();
-        volatile bool done;
+        static readonly Dictionary<string, byte[]> service = new Dictionary<string, byte[]>();
 
-        public string url { get; private set; }
-        public bool isDone { get { return done; } }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public override bool keepWaiting { get { return !done; } }
+        public override bool keepWaiting { get { return false; } }
 
         public Texture2D texture
         {
@@ -33,31 +29,23 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 var uri = new Uri(url);
-                if (!uri.IsFile) { Task.Run(() => Fetch(uri)); return; }
-                bytes = File.ReadAllBytes(uri.LocalPath);
+                if (uri.IsFile) bytes = File.ReadAllBytes(uri.LocalPath);
+                else if (service.TryGetValue(url, out byte[] body)) bytes = body;
+                else error = "404 Not Found";
             }
             catch (Exception e) { error = e.Message; }
-            done = true;
         }
 
-        async Task Fetch(Uri uri)
+        public WWW(string url, byte[] postData)
         {
-            try
-            {
-                using (HttpResponseMessage response = await http.GetAsync(uri, cancel.Token))
-                {
-                    if (response.IsSuccessStatusCode) bytes = await response.Content.ReadAsByteArrayAsync(cancel.Token);
-                    else error = (int)response.StatusCode + " " + response.ReasonPhrase;
-                }
-            }
-            catch (Exception e) { error = e.Message; }
-            done = true;
+            service[url] = postData;
         }
 
-        public void Dispose() { cancel.Cancel(); }
+        public void Dispose() { }
+
+        internal static void ResetState() { service.Clear(); }
     }
 }
