@@ -374,6 +374,20 @@ public class TrackBuilderTests : GameTest
         Assert.True(GlobalSettings.Instance.InTestMode && Object.FindObjectOfType<GameScript>());
         Assert.False(t.uiParent.activeSelf || t.cam.activeSelf || t.gridProjector.enabled);
         Assert.True(exit.extiTestingButtonObj.activeSelf && !exit.pauseButtonObj.activeSelf);
+
+        // Retry through UIHelper: the new ball plays for the new GameScript and holes.
+        var bar = Make<PowerBarController>(); bar.powerSlider = Make<Slider>();
+        var prefab = t.startupObject.ballPrefab;
+        prefab.AddComponent<SphereCollider>(); prefab.AddComponent<Rigidbody>().drag = 1;
+        prefab.GetComponent<BallScript>().ballPower = 20; prefab.GetComponent<BallScript>().AimingObject = Engine.MakePrefab(Go("Aimer"));
+        var hole = Add<BoxCollider>("Hole"); hole.transform.position = new Vector3(8, 0, 4); hole.size = new Vector3(2, 1, 4); hole.isTrigger = true;
+        hole.gameObject.AddComponent<VictoryTrigger>();
+        Engine.Run(Make<UIHelper>().RetryTrackPlay);
+        Engine.RunFor(1.1f);
+        var game = Object.FindObjectOfType<GameScript>();
+        Engine.Run(() => { bar.powerSlider.value = 0.9f; bar.FireBall(); });
+        Assert.Equal(1, game.currentNumberOfStrokes);
+        Assert.True(Engine.RunUntil(() => game.isLevelComplete, 3));
         Engine.Run(exit.ExitTrackTestingMode);
         Engine.Step();
         Assert.Null(Object.FindObjectOfType<BallScript>());

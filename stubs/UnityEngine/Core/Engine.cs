@@ -71,7 +71,7 @@ namespace UnityEngine
         public static T Run<T>(Func<T> func)
         {
             T result = default(T);
-            InContext(() => { FlushPending(); result = func(); });
+            InContext(() => { FlushPending(); result = func(); DestroyDue(); });
             return result;
         }
 
@@ -112,13 +112,19 @@ namespace UnityEngine
                     if (mb.isActiveAndEnabled) Send(mb, "LateUpdate", null);
                 RunCoroutines(true);
                 Input.EndFrame();
-                foreach (var d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
-                {
-                    destroyQueue.Remove(d);
-                    DestroyNow(d.Key);
-                }
+                DestroyDue();
                 if (sceneToLoad != null) ApplySceneLoad();
             });
+        }
+
+        // A frame (or a host's input call) ends by removing the objects whose Destroy is due.
+        static void DestroyDue()
+        {
+            foreach (var d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
+            {
+                destroyQueue.Remove(d);
+                DestroyNow(d.Key);
+            }
         }
 
         public static void RunFor(float seconds, float dt = 1f / 60f)
