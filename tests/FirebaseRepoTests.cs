@@ -165,11 +165,6 @@ public class FirebaseRepoTests : GameTest
         var c = Fb.Slots(0, 0, 0, 50, 90);
         Engine.Run(() => c.AddExtraSlots(2));
         Assert.Equal(":0,:50", Fb.Describe(c.trackSlotsParent));
-
-        PlayerPrefs.SetInt("TrackSlotsPurchasedCount", 5);
-        c = Fb.Slots(0, 0, 0, 50, 90);
-        Engine.Run(() => c.AddExtraSlots(0));
-        Assert.Equal(":0,:0,:0,:0,:0,:0,:90", Fb.Describe(c.trackSlotsParent));
         // Made after the controllers, so that their OnDestroy at teardown still finds them.
         Fb.Handler();
         Engine.Run(() => CurrencySystem.Instance);

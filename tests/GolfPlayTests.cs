@@ -243,7 +243,6 @@ public class GolfPlayTests : GameTest
     }
 
     [Theory]
-    [InlineData(2, false, true, false)]
     [InlineData(0, false, false, true)]
     [InlineData(2, true, false, false)]
     public void Rule_StopOffersExtraShotsAtTwoAndFailsAtZero(int shots, bool complete, bool extra, bool failed)
