@@ -270,12 +270,13 @@ public class BallScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The impulse is applied at once; the delay only keeps isShotInProgress set, so HitBall
-    /// ignores new shots until the clip's peak time has passed.
+    /// Waits until the clip's peak, then applies the impulse; isShotInProgress stays set until
+    /// then, so HitBall ignores new shots meanwhile.
     /// </summary>
     IEnumerator DoDelayedShot(float delay, float currentForce)
     {
         isShotInProgress = true;
+        yield return new WaitForSeconds(delay);
 
         rb.AddForce(this.transform.forward * currentForce * ballPower, ForceMode.Impulse);
 
@@ -284,7 +285,8 @@ public class BallScript : MonoBehaviour
 
         //Unfreeze the ball
         rb.constraints = RigidbodyConstraints.None;
-        yield return new WaitForSeconds(delay);
+        // The stop timer ran down while the ball waited still; it starts again with the shot.
+        stopCoolDownTimer = 1;
 
         isShotInProgress = false;
     }

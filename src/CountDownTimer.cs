@@ -44,9 +44,9 @@ public class CountDownTimer : MonoBehaviour
 
 
             timeLeft -= (1 * Time.deltaTime);
-            hoursLeft = Mathf.RoundToInt(timeLeft / 3600);
-            minutesLeft = Mathf.RoundToInt(timeLeft / 60);
-            secondsLeft = Mathf.RoundToInt(timeLeft);
+            hoursLeft = (int)timeLeft / 3600;
+            minutesLeft = (int)timeLeft / 60;
+            secondsLeft = (int)timeLeft;
             if (timeLeft <= 0)
             {
                 TimerFinished();

@@ -42,7 +42,7 @@ public class MiniGolfFirebaseListener : MonoBehaviour
     /// <returns>ItemHolder container</returns>
     public Task<ItemHolder> RetrieveAll()
     {
-        Path.GetReferenceFromRoot(FirebaseDatabase.DefaultInstance.RootReference).GetValueAsync().ContinueWith(task =>
+        return Path.GetReferenceFromRoot(FirebaseDatabase.DefaultInstance.RootReference).GetValueAsync().ContinueWith(task =>
         {
             if (task.IsFaulted)
             {
@@ -59,7 +59,6 @@ public class MiniGolfFirebaseListener : MonoBehaviour
                 }
                 return Task.FromResult(new ItemHolder());
             }
-        });
-        return Task.FromResult(new ItemHolder());
+        }).Unwrap();
     }
 }

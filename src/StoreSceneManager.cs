@@ -16,9 +16,9 @@ public class StoreSceneManager : MonoBehaviour
 	public void LoadPreviousScene()
     {
 		LoadingScreen.SetActive(true);
-		// Loads by build index 1. The loading screen is switched on first so it shows during the
-		// change.
-		SceneManager.LoadScene(1);
+		// Loads the scene stored as "LastScene". The loading screen is switched on first so it shows
+		// during the change.
+		SceneManager.LoadScene(sceneToLoad);
 
 	}
 

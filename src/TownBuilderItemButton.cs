@@ -59,9 +59,18 @@ public class
         {
             return;
         }
-        if (PlayerPrefs.HasKey(Icon.name + "Unlocked"))
+        if (PlayerPrefs.HasKey(Icon.name + "Unlocked") && !IsComingSoon)
         {
-            ShowPrices();
+            AmountStored = PlayerPrefs.GetInt(gameObject.name + "Stored");
+            if (AmountStored > 0)
+            {
+                ShowInStock();
+                UpdateInStock(AmountStored);
+            }
+            else
+            {
+                ShowPrices();
+            }
         }
     }
 

@@ -99,6 +99,7 @@ public class TrackSelectionController : MonoBehaviour
 
         if (trackInfoList.Count > 0)
         {
+            startTrackInfoItem = trackInfoList[0]; //first slot added
             endTrackInfoItem = trackInfoList[trackInfoList.Count - 1]; //last slot added
         }
         SetControllsState(true);

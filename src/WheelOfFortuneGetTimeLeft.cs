@@ -34,6 +34,7 @@ public class WheelOfFortuneGetTimeLeft : MonoBehaviour
         }
         else
         {
+            canCount = true;
             DisableMe();
         }
     }
@@ -46,14 +47,17 @@ public class WheelOfFortuneGetTimeLeft : MonoBehaviour
         secs -= 1 * Time.deltaTime;
         if (secs <= 0)
         {
-
-            minutes -= 1;
-            // Seconds refill to 60 only while minutes remain. At 1:00, seconds reach 0, minutes
-            // become 0 and clicking is enabled.
-            if (minutes > 0) secs = 60;
+            // A minute is taken only while one remains, its 60 seconds carried over. At 0:00
+            // clicking is enabled.
+            if (minutes > 0)
+            {
+                minutes -= 1;
+                secs += 60;
+            }
 
             if (minutes <= 0 && secs <= 0)
             {
+                secs = 0;
                 EnableMeForClicking();
             }
 

@@ -27,17 +27,19 @@ public class toggleScript : MonoBehaviour
             Debug.Log("TRIGGERED");
             toggleValue = !toggleValue;
             image.enabled = toggleValue;
-            // Toggle does not write anything to PlayerPrefs.
+            // Stored as 1 or 0 under SaveTag, read back on the next Awake.
+            PlayerPrefs.SetInt(SaveTag, toggleValue ? 1 : 0);
             eventToToggle.Invoke(toggleValue);
         }
     }
 
     public void RetrieveValueFromPLayerPrefs()
     {
-        // With a stored key, the serialized toggleValue is applied as is. Without one, the toggle
-        // resets to on. Listeners are notified in both cases.
+        // With a stored key, the stored value is applied. Without one, the toggle resets to on.
+        // Listeners are notified in both cases.
         if (PlayerPrefs.HasKey(SaveTag))
         {
+            toggleValue = PlayerPrefs.GetInt(SaveTag) > 0;
             image.enabled = toggleValue;
             eventToToggle.Invoke(toggleValue);
         }

@@ -88,9 +88,14 @@ public class GolfPlayTests : GameTest
     {
         Level(3);
         ball.transform.rotation = Quaternion.Euler(0, 90, 0);
+        ball.fullPowerClip = Clip(3, 0.5f);
         Ready();
+        float t0 = Time.time;
         Shoot(0.9f);
         Assert.Equal((1, 2), (game.currentNumberOfStrokes, game.shotsAllowed));
+        Assert.Equal(Vector3.zero, ball.rb.velocity);
+        Assert.True(Engine.RunUntil(() => ball.rb.velocity.x > 0, 1));
+        Assert.Equal(0.5f, Time.time - t0, 1);
         Assert.Equal(18, ball.rb.velocity.x, 2);
         Assert.Equal(0, ball.rb.velocity.z, 2);
         Assert.False(Aimer.activeSelf);
@@ -149,6 +154,7 @@ public class GolfPlayTests : GameTest
         Make<HoleTagger>().transform.position = new Vector3(0, 0, 5);
         Ready();
         Shoot(1f);
+        Engine.Step();
         Engine.Run(() => ball.SlowMo());
         Assert.Equal(0.2f, Time.timeScale);
         Engine.Run(() => ball.StopSlowMo());

@@ -60,8 +60,8 @@ public class NavigationTests : GameTest
     [Fact]
     public void SceneControllers_LoadByNameAndIndex_GameManagerStates()
     {
-        Engine.SetBuildScenes("Boot", "LevelSelection(Original)");
-        Scenes("Boot", "LevelSelection(Original)", "Store", "LevelSelection");
+        Engine.SetBuildScenes("Boot", "MainMenu", "LevelSelection(Original)");
+        Scenes("Boot", "MainMenu", "LevelSelection(Original)", "Store", "LevelSelection");
         Engine.Run(() => Make<SceneManagerController>().LoadStore());
         Engine.Step();
         Assert.Equal("Store", Active);
@@ -70,6 +70,7 @@ public class NavigationTests : GameTest
         var store = Make<StoreSceneManager>();
         store.LoadingScreen = new GameObject("Loading");
         store.LoadingScreen.SetActive(false);
+        Engine.Step();
         Engine.Run(store.LoadPreviousScene);
         Assert.True(store.LoadingScreen.activeSelf);
         Engine.Step();
@@ -117,22 +118,29 @@ public class NavigationTests : GameTest
     }
 
     [Fact]
-    public void ToggleScript_StartsOnWithoutSaveAndIgnoresTapsWhenButtonNotReady()
+    public void ToggleScript_StartsOnWithoutSaveKeepsTheChoiceAndIgnoresTapsWhenButtonNotReady()
     {
-        var ts = Make<toggleScript>();
-        var img = new GameObject("Icon").AddComponent<Image>();
-        img.transform.SetParent(ts.transform);
-        ts.buttonToToggle = ts.gameObject.AddComponent<ButtonBehaviour>();
+        toggleScript Toggle(List<bool> got, bool serialized)
+        {
+            var ts = Make<toggleScript>();
+            new GameObject("Icon").AddComponent<Image>().transform.SetParent(ts.transform);
+            ts.buttonToToggle = ts.gameObject.AddComponent<ButtonBehaviour>();
+            ((toggleScript.ToggleEvent)F(ts, "eventToToggle").GetValue(ts)).AddListener(got.Add);
+            F(ts, "SaveTag").SetValue(ts, "Music");
+            F(ts, "toggleValue").SetValue(ts, serialized);
+            Engine.Step();
+            return ts;
+        }
         var got = new List<bool>();
-        ((toggleScript.ToggleEvent)F(ts, "eventToToggle").GetValue(ts)).AddListener(got.Add);
-        F(ts, "toggleValue").SetValue(ts, false);
-        Engine.Step();
+        var ts = Toggle(got, false);
         Engine.Run(ts.Toggle);
         Assert.Equal(new[] { true, false }, got);
-        Assert.False(img.enabled);
+        Assert.False(ts.transform.GetChild(0).GetComponent<Image>().enabled);
         ts.buttonToToggle.enabled = false;
         Engine.Run(ts.Toggle);
         Assert.Equal(2, got.Count);
+        var again = Toggle(got, true);
+        Assert.False(again.transform.GetChild(0).GetComponent<Image>().enabled || got[2]);
     }
 
     [Fact]

@@ -168,7 +168,7 @@ public class OnlineTracksTests : GameTest
     [Fact]
     public void Job40_Browse_PagesSortsAndPlaysTrack()
     {
-        for (int i = 1; i <= 3; i++) Fb.Put("done/t" + i, Fb.Info("t" + i, time: i, plays: 4 - i));
+        for (int i = 1; i <= 5; i++) Fb.Put("done/t" + i, Fb.Info("t" + i, time: i, plays: 6 - i));
         Engine.RegisterScene("TownBuilder", () => { });
         Fb.Loading();
         var s = Make<TrackSelectionController>();
@@ -186,11 +186,13 @@ public class OnlineTracksTests : GameTest
         TrackInfoPanel[] Panels() => s.trackPanelsParent.GetComponentsInChildren<TrackInfoPanel>();
         string Page(Action act) { Engine.Run(act); Engine.RunFor(0.2f); return string.Join(",", Panels().Select(x => x.TrackId)) + " " + s.pageNoText.text; }
 
-        Assert.Equal("t3,t2 1", Page(() => { }));
+        Assert.Equal("t5,t4 1", Page(() => { }));
         Assert.True(s.nextPageButton.interactable && !s.previousPageButton.interactable);
-        Assert.Equal("t1 2", Page(s.LoadNexPage));
+        Assert.Equal("t3,t2 2", Page(s.LoadNexPage));
+        Assert.Equal("t1 3", Page(s.LoadNexPage));
         Assert.True(!s.nextPageButton.interactable && s.previousPageButton.interactable);
-        Assert.Equal("t3,t2 1", Page(s.LoadPreviousPage));
+        Assert.Equal("t3,t2 2", Page(s.LoadPreviousPage));
+        Assert.Equal("t5,t4 1", Page(s.LoadPreviousPage));
         Assert.Equal("t1,t2 1", Page(s.SetSortModeToPlays));
 
         Engine.Run(Panels()[0].PlayTrack);
@@ -261,6 +263,8 @@ public class OnlineTracksTests : GameTest
         Fb.Put("data/b", Track("b", "HolePiece"));
         Assert.True(SpinWait.SpinUntil(() => receiver.Tracks.Count == 2, 5000));
         Assert.Equal(new[] { "a", "b" }, receiver.Tracks.Select(t => t.trackId).OrderBy(x => x));
+        listener.Path = Fb.Path("data/b");
+        Assert.Equal("b", listener.RetrieveAll().Result.trackId);
     }
 
     [Fact]

@@ -249,7 +249,7 @@ public class ProgressTests : GameTest
     public void Job14_Countdowns_TimerCompletesAndWheelUnlocks()
     {
         var t = Make<CountDownTimer>();
-        t.timeLeft = 2.5f;
+        t.timeLeft = 100;
         int ticks = 0, done = 0;
         t.OnTick += () => ticks++;
         t.OnTimerComplete += () => done++;
@@ -260,15 +260,16 @@ public class ProgressTests : GameTest
         Engine.Step();
         Engine.Run(() => { t.StartTimer(); w.GetTimeLeft(1, 2); });
         Assert.Equal("1:02", w.text.text);
-        w.canCount = true;
         Engine.RunFor(1);
-        Assert.Equal(("1:01", false), (w.text.text, button.interactable));
+        Assert.Equal(("1:01", false, "1m"), (w.text.text, button.interactable, t.timerFormatted));
+        Engine.RunFor(60, 0.25f);
+        Assert.False(button.interactable);
         Engine.RunFor(2);
+        Assert.Equal(("0:00", true), (w.text.text, button.interactable));
+        Assert.Same(w.CanClick, img.sprite);
+        Engine.RunFor(40, 0.25f);
         Assert.Equal((1, false, "0s"), (done, t.IsRunning, t.timerFormatted));
         Assert.True(ticks >= 2);
-        Engine.RunFor(60, 0.25f);
-        Assert.True(button.interactable);
-        Assert.Same(w.CanClick, img.sprite);
     }
 
     [Fact]

@@ -153,8 +153,10 @@ public class TrackBuilderTests : GameTest
         Assert.Equal("Coming Soon", c.TitleLabel.text);
         Assert.False(c.GetComponent<Button>().interactable);
         Assert.Equal(3, PlayerPrefs.GetInt("TreeStored"));
-        Assert.True(Btn("Tree").InStockWindow.activeSelf);
+        Engine.Run(() => { stock.gameObject.SetActive(false); stock.gameObject.SetActive(true); });
+        Assert.True(Btn("Tree").InStockWindow.activeSelf && !Btn("Tree").CostWindow.activeSelf);
         Assert.Equal("X 3", Btn("Tree").InStockText.text);
+        Assert.True(c.ComingSoon.activeSelf && h.CostWindow.activeSelf);
     }
 
     [Fact]
