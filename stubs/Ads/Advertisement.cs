@@ -22,8 +22,6 @@ namespace UnityEngine.Advertisements
 
         public static void Show() { Show(null, null); }
 
-        public static void Show(ShowOptions options) { Show(null, options); }
-
         public static void Show(string placementId, ShowOptions options = null)
         {
             options?.resultCallback?.Invoke(isInitialized ? ShowResult.Finished : ShowResult.Failed);

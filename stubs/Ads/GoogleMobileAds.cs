@@ -42,8 +42,7 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
-    public enum PurchaseResolutionType { Canceled, Failure, Invalid, Success }
+    public enum PurchaseResolutionType { }
 }

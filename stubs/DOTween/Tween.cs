@@ -5,7 +5,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad, InOutQuad, OutCubic, OutExpo, InOutExpo, InBack, OutBack, OutElastic, InBounce, OutBounce }
+    public enum Ease { Linear, OutQuad, OutCubic, OutExpo, InOutExpo, InBack, OutBack, OutElastic, InBounce, OutBounce }
 
     public abstract class Tween
     {
@@ -66,7 +66,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear: return t;
                 case Ease.OutQuad: return 1f - (1f - t) * (1f - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
                 case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
                 case Ease.InOutExpo:

@@ -23,7 +23,7 @@ namespace Firebase.Auth
             if (string.IsNullOrEmpty(email)) return FirebaseException.Fault<FirebaseUser>(37, "An email address must be provided.");
             if (byEmail.ContainsKey(email)) return FirebaseException.Fault<FirebaseUser>(8, "The email address is already in use by another account.");
             if ((password ?? "").Length < 6) return FirebaseException.Fault<FirebaseUser>(23, "The password must be 6 characters long or more.");
-            var user = new FirebaseUser(email);
+            var user = new FirebaseUser();
             byEmail[email] = (user, password);
             return SignIn(user);
         }
@@ -38,11 +38,9 @@ namespace Firebase.Auth
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
         {
             if (string.IsNullOrEmpty(credential.IdToken)) return FirebaseException.Fault<FirebaseUser>(4, "The supplied auth credential is malformed or has expired.");
-            if (!byGoogleToken.TryGetValue(credential.IdToken, out var user)) byGoogleToken[credential.IdToken] = user = new FirebaseUser("");
+            if (!byGoogleToken.TryGetValue(credential.IdToken, out var user)) byGoogleToken[credential.IdToken] = user = new FirebaseUser();
             return SignIn(user);
         }
-
-        public void SignOut() => current = null;
 
         static Task<FirebaseUser> SignIn(FirebaseUser user)
         {
@@ -53,11 +51,7 @@ namespace Firebase.Auth
 
     public class FirebaseUser
     {
-        internal FirebaseUser(string email) { Email = email; }
-
         public string UserId { get; } = Guid.NewGuid().ToString("N").Substring(0, 28);
-        public string Email { get; }
-        public string DisplayName => "";
     }
 
     public class Credential

@@ -76,11 +76,9 @@ namespace Firebase.Database
 
         internal static void RaiseAdded(string[] segs, EventHandler<ChildChangedEventArgs> h, ICollection<string> old)
         {
-            string prev = null;
             foreach (var k in Kids(Query.Arrange(At(Root, segs), null)))
             {
-                if (!old.Contains(k.Key)) h(new DatabaseReference(segs), new ChildChangedEventArgs(new DataSnapshot(k.Key, Query.Arrange(k.Value, null)), prev));
-                prev = k.Key;
+                if (!old.Contains(k.Key)) h(new DatabaseReference(segs), new ChildChangedEventArgs(new DataSnapshot(Query.Arrange(k.Value, null))));
             }
         }
     }
@@ -104,19 +102,13 @@ namespace Firebase.Database
         Query Bound(JsonNode bound, Func<int, bool> keep) => With(q => q.filters.Add(v => keep(Compare(v, bound))));
 
         public Query OrderByChild(string path) => With(q => q.orderBy = path);
-        public Query StartAt(string value) => Bound(JsonValue.Create(value), c => c >= 0);
         public Query StartAt(double value) => Bound(JsonValue.Create(value), c => c >= 0);
-        public Query StartAt(bool value) => Bound(JsonValue.Create(value), c => c >= 0);
-        public Query EndAt(string value) => Bound(JsonValue.Create(value), c => c <= 0);
         public Query EndAt(double value) => Bound(JsonValue.Create(value), c => c <= 0);
-        public Query EndAt(bool value) => Bound(JsonValue.Create(value), c => c <= 0);
         public Query EqualTo(string value) => Bound(JsonValue.Create(value), c => c == 0);
-        public Query EqualTo(double value) => Bound(JsonValue.Create(value), c => c == 0);
-        public Query EqualTo(bool value) => Bound(JsonValue.Create(value), c => c == 0);
         public Query LimitToFirst(int limit) => With(q => q.first = limit);
         public Query LimitToLast(int limit) => With(q => q.last = limit);
 
-        public Task<DataSnapshot> GetValueAsync() => Task.FromResult(new DataSnapshot(Segs.LastOrDefault(), Arrange(FirebaseDatabase.At(FirebaseDatabase.Root, Segs), this)));
+        public Task<DataSnapshot> GetValueAsync() => Task.FromResult(new DataSnapshot(Arrange(FirebaseDatabase.At(FirebaseDatabase.Root, Segs), this)));
 
         // Fires for the children already there, then for each child added later at this location.
         public event EventHandler<ChildChangedEventArgs> ChildAdded
@@ -176,8 +168,6 @@ namespace Firebase.Database
     {
         internal DatabaseReference(string[] segs) : base(segs) { }
 
-        public string Key => Segs.LastOrDefault();
-
         public DatabaseReference Child(string pathString) => new DatabaseReference(Segs.Concat(FirebaseDatabase.Split(pathString)).ToArray());
 
         public Task SetRawJsonValueAsync(string jsonValue) => FirebaseDatabase.Run(() => FirebaseDatabase.Write(Segs, jsonValue == null ? null : JsonNode.Parse(jsonValue)));
@@ -189,27 +179,19 @@ namespace Firebase.Database
     {
         readonly JsonNode node;
 
-        internal DataSnapshot(string key, JsonNode node) { Key = key; this.node = node; }
+        internal DataSnapshot(JsonNode node) { this.node = node; }
 
-        public string Key { get; }
         public bool Exists => node != null;
         public long ChildrenCount => FirebaseDatabase.Kids(node).Count();
-        public IEnumerable<DataSnapshot> Children => FirebaseDatabase.Kids(node).Select(k => new DataSnapshot(k.Key, Query.Arrange(k.Value, null))).ToList();
-
-        public DataSnapshot Child(string path)
-        {
-            var segs = FirebaseDatabase.Split(path);
-            return new DataSnapshot(segs.LastOrDefault(), Query.Arrange(FirebaseDatabase.At(node, segs), null));
-        }
+        public IEnumerable<DataSnapshot> Children => FirebaseDatabase.Kids(node).Select(k => new DataSnapshot(Query.Arrange(k.Value, null))).ToList();
 
         public string GetRawJsonValue() => node?.ToJsonString();
     }
 
     public class ChildChangedEventArgs : EventArgs
     {
-        internal ChildChangedEventArgs(DataSnapshot snapshot, string previousChildName) { Snapshot = snapshot; PreviousChildName = previousChildName; }
+        internal ChildChangedEventArgs(DataSnapshot snapshot) { Snapshot = snapshot; }
 
         public DataSnapshot Snapshot { get; }
-        public string PreviousChildName { get; }
     }
 }

@@ -6,9 +6,7 @@ namespace Firebase
 {
     public class FirebaseException : Exception
     {
-        public FirebaseException(int errorCode, string message) : base(message) { ErrorCode = errorCode; }
-
-        public int ErrorCode { get; }
+        public FirebaseException(int errorCode, string message) : base(message) { }
 
         internal static Task<T> Fault<T>(int errorCode, string message) => Task.FromException<T>(new FirebaseException(errorCode, message));
     }

@@ -36,10 +36,10 @@ namespace Firebase.Storage
             for (long sent = 0; sent < bytes.Length;)
             {
                 sent = Math.Min(bytes.Length, sent + 65536);
-                progressHandler?.Report(new UploadState(sent, bytes.Length));
+                progressHandler?.Report(new UploadState());
             }
             FirebaseStorage.Bucket[path] = (byte[])bytes.Clone();
-            return Task.FromResult(new StorageMetadata(path, bytes.Length));
+            return Task.FromResult(new StorageMetadata());
         }
 
         public Task<byte[]> GetBytesAsync(long maxDownloadSizeBytes)
@@ -66,17 +66,11 @@ namespace Firebase.Storage
 
     public class StorageMetadata
     {
-        internal StorageMetadata(string path, long sizeBytes) { Path = path; SizeBytes = sizeBytes; }
-
-        public string Path { get; }
-        public long SizeBytes { get; }
+        internal StorageMetadata() { }
     }
 
     public class UploadState
     {
-        internal UploadState(long bytesTransferred, long totalByteCount) { BytesTransferred = bytesTransferred; TotalByteCount = totalByteCount; }
-
-        public long BytesTransferred { get; }
-        public long TotalByteCount { get; }
+        internal UploadState() { }
     }
 }

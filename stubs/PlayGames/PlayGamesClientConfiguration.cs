@@ -4,16 +4,14 @@ namespace GooglePlayGames.BasicApi
     public class PlayGamesClientConfiguration
     {
         public bool IsRequestingIdToken { get; private set; }
-        public bool IsRequestingAuthCode { get; private set; }
-        public bool EnableEmail { get; private set; }
 
         public class Builder
         {
             readonly PlayGamesClientConfiguration config = new PlayGamesClientConfiguration();
 
-            public Builder RequestEmail() { config.EnableEmail = true; return this; }
+            public Builder RequestEmail() { return this; }
             public Builder RequestIdToken() { config.IsRequestingIdToken = true; return this; }
-            public Builder RequestServerAuthCode(bool forceRefresh) { config.IsRequestingAuthCode = true; return this; }
+            public Builder RequestServerAuthCode(bool forceRefresh) { return this; }
             public PlayGamesClientConfiguration Build() { return config; }
         }
     }

@@ -4,10 +4,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { PurchasingUnavailable }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
@@ -23,7 +23,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -34,10 +33,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
         public string id { get; }
-        public string storeSpecificId { get { return id; } }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
@@ -50,8 +47,6 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition) { this.definition = definition; }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase { get { return true; } }
-        public bool hasReceipt { get { return false; } }
     }
 
     public class ProductCollection
@@ -63,7 +58,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
         public Product purchasedProduct { get; }
     }
 

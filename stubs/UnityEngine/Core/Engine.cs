@@ -48,7 +48,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
         public static void SetBuildScenes(params string[] names) { buildScenes = names; }
         internal static string SceneName(int index) { return buildScenes[index]; }
-        internal static int SceneIndex(string name) { return Array.IndexOf(buildScenes, name); }
 
         public static void LoadScene(string name)
         {
@@ -164,7 +163,7 @@ namespace UnityEngine
             if (scenes.TryGetValue(name, out build)) { context--; try { build(); } finally { context++; } }
             else Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
             FlushPending();
-            SceneManager.RaiseSceneLoaded(new Scene { name = name, buildIndex = SceneIndex(name) });
+            SceneManager.RaiseSceneLoaded(new Scene { name = name });
         }
 
         internal static IEnumerable<GameObject> SceneGameObjects(bool includeInactive)
@@ -191,7 +190,6 @@ namespace UnityEngine
             bool active = go.activeInHierarchy;
             foreach (Component c in go.components.ToArray())
                 if (c is Behaviour b) Apply(b, active);
-            go.wasActive = active;
             foreach (Transform child in go.transform.children.ToArray()) Refresh(child.gameObject);
         }
 

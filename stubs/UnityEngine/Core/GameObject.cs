@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
-        internal bool wasActive;
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
         public string tag = "Untagged";
@@ -54,8 +53,6 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         internal Component Attach(Component c)
         {
             c.gameObject = this;
@@ -78,7 +75,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -116,6 +112,5 @@ namespace UnityEngine
             return Engine.SceneGameObjects(false).FirstOrDefault(g => g.name == name);
         }
         public static GameObject FindWithTag(string tag) { return Engine.SceneGameObjects(false).FirstOrDefault(g => g.tag == tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; private set; }
@@ -13,7 +12,6 @@ namespace UnityEngine
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
@@ -23,7 +21,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = timeSinceLevelLoad = 0;
+            time = deltaTime = unscaledTime = timeSinceLevelLoad = 0;
             frameCount = 0;
             timeScale = 1f;
         }

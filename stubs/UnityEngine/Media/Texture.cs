@@ -6,7 +6,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine.Rendering
 {
-    public enum TextureDimension { Unknown = -1, None, Any, Tex2D, Tex3D, Cube }
+    public enum TextureDimension { Tex2D }
 }
 
 namespace UnityEngine

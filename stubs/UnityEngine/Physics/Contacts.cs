@@ -6,23 +6,18 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
     }
 
     public struct ContactPoint
     {
-        internal ContactPoint(Vector3 point, Vector3 normal) { this.point = point; this.normal = normal; }
+        internal ContactPoint(Vector3 normal) { this.normal = normal; }
 
-        public Vector3 point { get; }
         public Vector3 normal { get; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;

@@ -32,8 +32,7 @@ namespace UnityEngine
                 float t;
                 if (b.Contains(ray.origin) || !b.IntersectRay(ray, out t) || t > maxDistance) continue;
                 Vector3 p = ray.GetPoint(t);
-                int k = Axis(b.extents - Abs(p - b.center));
-                hits.Add(new RaycastHit { point = p, distance = t, collider = c, normal = Unit(k, A(ray.direction, k) > 0 ? -1 : 1) });
+                hits.Add(new RaycastHit { point = p, distance = t, collider = c });
             }
             return hits.ToArray();
         }
@@ -87,14 +86,13 @@ namespace UnityEngine
             float depth = A(ba.extents + bb.extents, k) - Math.Abs(A(delta, k));
             Vector3 n = Unit(k, A(delta, k) >= 0 ? 1 : -1);
             Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
-            Vector3 point = bb.ClosestPoint(ba.center);
             float share = db == null ? 1 : da == null ? 0 : 0.5f;
             Push(da, n, depth * share);
             Push(db, -n, depth * (1 - share));
             if (!isNew) return;
             Send(a, b, "OnCollisionEnter",
-                new Collision { collider = b, contacts = new[] { new ContactPoint(point, n) }, relativeVelocity = vb - va },
-                new Collision { collider = a, contacts = new[] { new ContactPoint(point, -n) }, relativeVelocity = va - vb });
+                new Collision { collider = b, contacts = new[] { new ContactPoint(n) }, relativeVelocity = vb - va },
+                new Collision { collider = a, contacts = new[] { new ContactPoint(-n) }, relativeVelocity = va - vb });
         }
 
         static void Push(Rigidbody r, Vector3 n, float depth)

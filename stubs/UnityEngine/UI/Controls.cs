@@ -22,7 +22,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
         public float value { get { return m_Value; } set { m_Value = Math.Clamp(value, m_MinValue, m_MaxValue); } }
     }

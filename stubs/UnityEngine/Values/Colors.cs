@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Color and Color32 value types.
-using System;
-
 namespace UnityEngine
 {
     public struct Color
@@ -31,8 +29,5 @@ namespace UnityEngine
         public byte r, g, b, a;
 
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-        static byte B(float v) => (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255);
     }
 }

@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        public int value;
-
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
         public static int NameToLayer(string name) => name switch
         {
             "Default" => 0,
@@ -18,7 +13,7 @@ namespace UnityEngine
         };
     }
 
-    public enum KeyCode { None = 0, D = 100, Q = 113 }
+    public enum KeyCode { D = 100, Q = 113 }
 
     public enum ForceMode { Force = 0, Impulse = 1 }
 
@@ -26,8 +21,6 @@ namespace UnityEngine
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeAll = 126
     }
 }

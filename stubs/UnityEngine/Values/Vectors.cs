@@ -50,6 +50,5 @@ namespace UnityEngine
 
     public struct Vector4
     {
-        public float x, y, z, w;
     }
 }

@@ -3,19 +3,18 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene, buildIndex = Engine.SceneIndex(Engine.activeScene) }; }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
         public static void LoadScene(string sceneName) { Engine.sceneToLoad = sceneName; }
         public static void LoadScene(int sceneBuildIndex) { Engine.sceneToLoad = Engine.SceneName(sceneBuildIndex); }
 
