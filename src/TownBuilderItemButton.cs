@@ -64,8 +64,7 @@ public class
             AmountStored = PlayerPrefs.GetInt(gameObject.name + "Stored");
             if (AmountStored > 0)
             {
-                ShowInStock();
-                UpdateInStock(AmountStored);
+                UpdateButton();
             }
             else
             {

@@ -18,7 +18,7 @@ public class GolfPlayTests : GameTest
         return c;
     }
 
-    static GameObject Solid(string name, Vector3 pos, Vector3 size, bool trigger = false)
+    internal static GameObject Solid(string name, Vector3 pos, Vector3 size, bool trigger = false)
     {
         var c = new GameObject(name).AddComponent<BoxCollider>();
         c.transform.position = pos;

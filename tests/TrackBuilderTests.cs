@@ -382,8 +382,7 @@ public class TrackBuilderTests : GameTest
         var prefab = t.startupObject.ballPrefab;
         prefab.AddComponent<SphereCollider>(); prefab.AddComponent<Rigidbody>().drag = 1;
         prefab.GetComponent<BallScript>().ballPower = 20; prefab.GetComponent<BallScript>().AimingObject = Engine.MakePrefab(Go("Aimer"));
-        var hole = Add<BoxCollider>("Hole"); hole.transform.position = new Vector3(8, 0, 4); hole.size = new Vector3(2, 1, 4); hole.isTrigger = true;
-        hole.gameObject.AddComponent<VictoryTrigger>();
+        GolfPlayTests.Solid("Hole", new Vector3(8, 0, 4), new Vector3(2, 1, 4), true).AddComponent<VictoryTrigger>();
         Engine.Run(Make<UIHelper>().RetryTrackPlay);
         Engine.RunFor(1.1f);
         var game = Object.FindObjectOfType<GameScript>();
