@@ -7,6 +7,7 @@ using Firebase.Storage;
 using Firebase.Database;
 using Firebase.Auth;
 using Firebase;
+using Firebase.Extensions;
 using System.Collections.Generic;
 using System;
 
@@ -337,6 +338,7 @@ public class FirebaseRepo : ScriptableObject
                 if (task.IsFaulted)
                 {
                     Debug.Log("FirebaseRepo: Retrive auth info failed");
+                    OnAuthRetrieveFailed();
                 }
                 else if (task.IsCompleted)
                 {
@@ -444,7 +446,7 @@ public class FirebaseRepo : ScriptableObject
         var t_length = 1024 * 1024;
         FirebaseStorage.GetInstance
             ("gs://YOUR_STORAGE_BUCKET.appspot.com").
-            GetReference("TrackImages").Child(trackId + ".jpg").GetBytesAsync(t_length).ContinueWith(task =>
+            GetReference("TrackImages").Child(trackId + ".jpg").GetBytesAsync(t_length).ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)
                 {
@@ -459,7 +461,7 @@ public class FirebaseRepo : ScriptableObject
                     // return false and give a null sprite.
                     if (tmptexture.LoadImage(task.Result))
                     {
-                        HandleResult(Sprite.Create(tmptexture, new Rect(0, 0, 256, 256), Vector2.one * 0.5f));
+                        HandleResult(Sprite.Create(tmptexture, new Rect(0, 0, tmptexture.width, tmptexture.height), Vector2.one * 0.5f));
                     }
                     else
                     {

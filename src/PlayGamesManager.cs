@@ -127,7 +127,8 @@ public class PlayGamesManager : MonoBehaviour {
         if (string.IsNullOrEmpty(www.error))
         {
             Debug.Log("PlayGamesManager: User Image downloaded");
-            userImageSprite = Sprite.Create(www.texture, new Rect(0,0, www.texture.width, www.texture.height), Vector2.one * 0.5f);
+            Texture2D texture = www.texture;
+            userImageSprite = Sprite.Create(texture, new Rect(0,0, texture.width, texture.height), Vector2.one * 0.5f);
             OnUserImageLoaded();
         }
         else

@@ -42,8 +42,8 @@ public class TrackReceiver : MonoBehaviour
     {
         Task.Run(() =>
         {
-            Tracks.Add(e.Track); //Add Track to List
-            source.SetResult(true);
+            lock (Tracks) Tracks.Add(e.Track); //Add Track to List
+            source.TrySetResult(true);
         });
     }
 

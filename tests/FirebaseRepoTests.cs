@@ -160,6 +160,25 @@ public class FirebaseRepoTests : GameTest
     }
 
     [Fact]
+    public void RetrieveAuthData_ReportsTheStoredUserOrTheFailedRead()
+    {
+        var repo = Fb.Repo();
+        Fb.Put("auth/u1", new AuthData("u1", "Ace"));
+        string got = null; int failed = 0;
+        repo.OnAuthRetrieveSuccess = a => got = a.nickname;
+        repo.OnAuthRetrieveFailed = () => failed++;
+        Engine.Run(() => repo.RetrieveAuthData("u1"));
+        Engine.Step();
+        var root = typeof(FirebaseDatabase).GetField("Root", BindingFlags.Static | BindingFlags.NonPublic);
+        var tree = root.GetValue(null);
+        root.SetValue(null, null);
+        Engine.Run(() => repo.RetrieveAuthData("u1"));
+        Engine.Step();
+        root.SetValue(null, tree);
+        Assert.Equal(("Ace", 1), (got, failed));
+    }
+
+    [Fact]
     public void TrackSlots_FreeUpToPurchasedCountThenOnePricedSlot()
     {
         var c = Fb.Slots(0, 0, 0, 50, 90);

@@ -108,7 +108,8 @@ namespace Firebase.Database
         public Query LimitToFirst(int limit) => With(q => q.first = limit);
         public Query LimitToLast(int limit) => With(q => q.last = limit);
 
-        public Task<DataSnapshot> GetValueAsync() => Task.FromResult(new DataSnapshot(Arrange(FirebaseDatabase.At(FirebaseDatabase.Root, Segs), this)));
+        // With the tree taken away (Root null) a read fails, as one the server refuses.
+        public Task<DataSnapshot> GetValueAsync() => FirebaseDatabase.Root == null ? FirebaseException.Fault<DataSnapshot>(-3, "Permission denied") : Task.FromResult(new DataSnapshot(Arrange(FirebaseDatabase.At(FirebaseDatabase.Root, Segs), this)));
 
         // Fires for the children already there, then for each child added later at this location.
         public event EventHandler<ChildChangedEventArgs> ChildAdded

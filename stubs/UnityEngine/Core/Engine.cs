@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static string activeScene = "";
         internal static string sceneToLoad;
         static readonly MainThreadScheduler scheduler = new MainThreadScheduler();
+        internal static TaskScheduler MainThread => scheduler;
         static int context;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
