@@ -129,10 +129,10 @@ public class TownBuild_ItemCreator : MonoBehaviour
         if(newItem.tag == "Track")
         {
             newItem.AddComponent<TownBuilder_Item>();
-            foreach (var item in transform)
+            foreach (Transform item in newItem.transform)
             {
-                BoxCollider jsi = item as BoxCollider;
-                jsi.enabled = true;
+                BoxCollider jsi = item.GetComponent<BoxCollider>();
+                if (jsi != null) jsi.enabled = true;
             }
         }
         

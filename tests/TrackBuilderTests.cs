@@ -178,6 +178,17 @@ public class TrackBuilderTests : GameTest
     }
 
     [Fact]
+    public void Job27_PickTrackPiece_EnablesTheNewPiecesChildColliders()
+    {
+        Scene();
+        Go("Spare", creator.transform);
+        var g = Go("Straight"); g.tag = "Track"; g.AddComponent<BoxCollider>(); Go("Selection", g.transform);
+        Add<BoxCollider>("Rail", g.transform).enabled = false;
+        var t = New(Engine.MakePrefab(g));
+        Assert.True(t.transform.Find("Rail").GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
     public void Job28_BuyWithCoins_NotEnoughThenRewardVideoThenBuy()
     {
         Scene();
