@@ -316,14 +316,9 @@ public class TownBuilder_Item : MonoBehaviour
         
         if (hit.GetComponent<TownBuilder_Item>() != null)
         {
-            if (hit.GetComponent<TownBuilder_Item>() != GetComponentInParent<TownBuilder_Item>())
+            if (hit.GetComponent<TownBuilder_Item>() != GetComponentInParent<TownBuilder_Item>() && hit.gameObject.tag != "Obstacle")
             {
                 canPlace = false;
-            }
-
-            if (hit.gameObject.tag == "Obstacle")
-            {
-                canPlace = true;
             }
         }
 
