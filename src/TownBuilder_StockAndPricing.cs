@@ -53,7 +53,7 @@ public class TownBuilder_StockAndPricing : MonoBehaviour
             GameObject prefab = Instantiate(buttonPrefab, WindowParent, false);
             TownBuilder_ItemButton button = prefab.GetComponent<TownBuilder_ItemButton>();
 
-            PlayerPrefs.SetInt(item.Icon.name + "Unlocked", 1);
+            if (item.Icon != null) PlayerPrefs.SetInt(item.Icon.name + "Unlocked", 1);
             item.IsUnlocked();
 
             button.InitializeButton(item.coinCost, item.amountStored, item.isUnlocked, item.ComingSoon, item.prefab);
