@@ -6,13 +6,14 @@ public class TownBuilder_SoundManager : MonoBehaviour
 
     public void PlaySound(AudioClip soundToPlay)
     {
+        audioSource.pitch = 1f;
         audioSource.PlayOneShot(soundToPlay);
     }
 
     public void PlaySound(AudioClip soundToPlay, float minRandomPitch, float maxRandomPitch)
     {
-        audioSource.PlayOneShot(soundToPlay);
         audioSource.pitch = Random.Range(minRandomPitch, maxRandomPitch);
+        audioSource.PlayOneShot(soundToPlay);
     }
 
     public void StopSound()
