@@ -46,9 +46,9 @@ public class BackGroundMusicController : MonoBehaviour {
     {
         lastSelectedTrack = currentSelectedTrack;
         // Dropping the current track before picking keeps it out of this pick; with only one track
-        // the pick throws.
+        // that track plays again.
         Tracks.Remove(currentSelectedTrack); // track to be played deleted
-        currentSelectedTrack = Tracks[Random.Range(0, Tracks.Count)];
+        currentSelectedTrack = Tracks.Count > 0 ? Tracks[Random.Range(0, Tracks.Count)] : lastSelectedTrack;
         Tracks.Add(lastSelectedTrack); // add the track deleted
     }
 

@@ -33,6 +33,7 @@ public abstract class GuiWindow : MonoBehaviour
     /// </summary>
     public virtual void OpenWindow()
     {
+        canvasGroup.DOComplete();
         transform.DOComplete();
         gameObject.SetActive(true);
         canvasGroup.DOFade(1,1f);
@@ -43,6 +44,7 @@ public abstract class GuiWindow : MonoBehaviour
     /// </summary>
     public virtual void OpenWindow(float endValue, float duration)
     {
+        canvasGroup.DOComplete();
         transform.DOComplete();
         gameObject.SetActive(true);
         
@@ -324,6 +326,7 @@ public abstract class GuiWindow : MonoBehaviour
                 }
 
                 transform.position = originPos;
+                gameObject.SetActive(false);
             });
     }
 

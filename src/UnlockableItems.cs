@@ -80,6 +80,7 @@ public class UnlockableItems : MonoBehaviour
             {
                 currentOpenBag.transform.DOScale(0f, 1f).SetEase(Ease.OutBounce).OnComplete(() =>
                 {
+                    currentDelay = 0f;
                     foreach (var card in createdCards)
                     {
                         card.transform.SetParent(grid.transform, false);

@@ -163,6 +163,10 @@ public class NavigationTests : GameTest
         Assert.Same(first, m.currentSelectedTrack);
         Assert.Equal(2, m.Tracks.Count);
         Assert.True(m.GetComponent<AudioSource>().isPlaying);
+        m.Tracks = new List<AudioClip> { first };
+        Engine.RunFor(2.5f);
+        Assert.Same(first, m.currentSelectedTrack);
+        Assert.True(m.GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]

@@ -222,6 +222,18 @@ public class ProgressTests : GameTest
         Assert.False(bag.activeSelf);
         Assert.All(u.createdCards, c => Assert.True(c == null));
         Assert.All(tab.itemsForSale, it => Assert.True(it.isUnlocked));
+        // a second bag shows its cards from the start again, all in place once the collect button is up
+        var pro = u.allBags[0];
+        pro.AddComponent<GolfBagBase>();
+        Engine.Run(() => { u.GetBagToOpen("ProBag"); u.SelectItems(40); });
+        for (int i = 0; i < 3; i++)
+        {
+            Engine.Run(() => pro.SendMessage("OnMouseDown"));
+            Engine.RunFor(0.5f);
+        }
+        Engine.RunFor(1.35f);
+        Assert.Equal(Vector3.one, u.collectButton.transform.localScale);
+        Assert.All(u.createdCards, c => Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), c.transform.localScale));
     }
 
     [Fact]

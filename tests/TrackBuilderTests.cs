@@ -328,6 +328,21 @@ public class TrackBuilderTests : GameTest
     }
 
     [Fact]
+    public void Job31_GuiWindow_ReopenDuringCloseFadeStaysOpen_DelayedMoveOutDeactivates()
+    {
+        var w = Win<TownBuilder_ItemSelection>("Window");
+        Engine.Run(w.ToggleWindow);
+        Engine.RunFor(0.5f);
+        Engine.Run(() => w.OpenWindow());
+        Engine.RunFor(1.5f);
+        Assert.True(w.gameObject.activeSelf);
+        Assert.Equal(1f, w.canvasGroup.alpha);
+        Engine.Run(() => w.CloseWindow(0.2f, Vector3.up * 100, 0.3f));
+        Engine.RunFor(0.6f);
+        Assert.False(w.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void Job32_DevelopmentMenu_AddsResourcesShownOnHud()
     {
         PlayerPrefs.SetInt("TotalStars", 7);
