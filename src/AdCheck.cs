@@ -167,6 +167,7 @@ public class AdCheck : Singleton<AdCheck>
     void setFirstTime()
     {
         PlayerPrefs.SetString("InitialPlayTime", currentTime.ToBinary().ToString());
+        InitialPlayTime = currentTime;
         Advertisable = false;
     }
 

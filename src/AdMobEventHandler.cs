@@ -9,9 +9,10 @@ public class AdMobEventHandler : MonoBehaviour {
 
 	void OnEnable(){
 
-		// A new ad object is made on every enable and the handlers attach to it. OnDisable
-		// detaches from whatever the field holds at that point.
-		_AdmobInterstitialAd = new InterstitialAd (_VGAdsIdScript._AdmobAndroidIntersetialID);
+		// An ad object is made on the first enable and kept; the handlers attach to it on every
+		// enable. OnDisable detaches from whatever the field holds at that point.
+		if (_AdmobInterstitialAd == null)
+			_AdmobInterstitialAd = new InterstitialAd (_VGAdsIdScript._AdmobAndroidIntersetialID);
 		//Assign delegates to be called on the ad events:
 		_AdmobInterstitialAd.OnAdClosed += AdmobInterstitialAd_OnAdClosed;
 		_AdmobInterstitialAd.OnAdFailedToLoad += AdmobInterstitialAd_OnAdFailedToLoad;

@@ -167,6 +167,10 @@ public class BallScript : MonoBehaviour
                     StopBall();
                 }
             }
+            else
+            {
+                stopCoolDownTimer = 1;
+            }
         }
     }
 
@@ -341,17 +345,17 @@ public class BallScript : MonoBehaviour
 
         if (clip != null)
         {
-            var data = new float[clip.samples];
+            var data = new float[clip.samples * clip.channels];
             var maxSampleValue = 0f;
+            clip.GetData(data, 0);
             for (var c = 0; c < clip.channels; c++)
             {
-                clip.GetData(data, c * clip.samples);
-                for (var i = 0; i < data.Length; i++)
+                for (var i = c; i < data.Length; i += clip.channels)
                 {
                     if (data[i] > maxSampleValue)
                     {
                         maxSampleValue = data[i];
-                        offset = i * clip.length / data.Length;
+                        offset = i / clip.channels * clip.length / clip.samples;
                     }
                 }
             }

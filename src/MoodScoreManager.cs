@@ -157,7 +157,7 @@ public class MoodScoreManager : MonoBehaviour
         sessionMood = new MoodScore(sessionScoreFadeTimePerUnit);
         allTimeMood = new MoodScore(alltimeScoreFadeTimePerUnit);
 
-        MoodScore temp = new MoodScore(60);
+        MoodScore temp = new MoodScore(alltimeScoreFadeTimePerUnit);
 
         if (FileUtility.FileExists(moodDataPath))
         {

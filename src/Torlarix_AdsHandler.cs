@@ -93,7 +93,13 @@ public class Torlarix_AdsHandler : MonoBehaviour
     #region init all ad networks
     void Awake()
     {
-        // Set in Awake, so the last handler to wake replaces any earlier Instance.
+        // The first handler becomes Instance and survives scene loads; a later copy destroys its own
+        // object.
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
     }
 

@@ -44,13 +44,17 @@ public class UnlockableItems : MonoBehaviour
 
 
 
-        for (int i = 0; i < amount; i++)
+        for (int i = 0; i < amount && selectedItems.Count < itemList.PrefabList.Count; i++)
         {
             GameObject newItem = itemList.PrefabList[Random.Range(0, itemList.PrefabList.Count)];
 
             if (!selectedItems.Contains(newItem))
             {
                 selectedItems.Add(newItem);
+            }
+            else
+            {
+                i--;
             }
         }
     }
