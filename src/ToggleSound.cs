@@ -25,8 +25,7 @@ public class ToggleSound : MonoBehaviour
 			// Writes the default so the key exists on the next launch.
 			PlayerPrefs.SetInt("SoundOn", isSoundOn ? 1 : 0);
 		}
-		if (soundImage != null)
-			soundImage.sprite = isSoundOn ? soundOn : soundOff;
+		soundImage.sprite = isSoundOn ? soundOn : soundOff;
 		// Only sources on GameObjects active at this moment are switched. Sources created later
 		// keep their own enabled state.
 		var audiosources = FindObjectsOfType<AudioSource>();

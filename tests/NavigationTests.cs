@@ -112,7 +112,7 @@ public class NavigationTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
 
         var later = Make<AudioSource>();
-        Make<ToggleSound>();
+        Make<ToggleSound>().soundImage = later.gameObject.AddComponent<Image>();
         Engine.Step();
         Assert.False(later.enabled);
     }
