@@ -46,6 +46,15 @@ static class Fb
         l.texts = new List<string> { "Tip" };
         return l;
     }
+    // The stand-in database has no failure mode: its tree is taken away while `during` runs.
+    public static void WithoutTree(Action during)
+    {
+        var root = typeof(FirebaseDatabase).GetField("Root", BindingFlags.Static | BindingFlags.NonPublic);
+        var tree = root.GetValue(null);
+        root.SetValue(null, null);
+        during();
+        root.SetValue(null, tree);
+    }
     public static Sprite Spr() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2());
 
     public static TrackSlotsController Slots(params int[] prices)
@@ -140,13 +149,9 @@ public class FirebaseRepoTests : GameTest
         var repo = Fb.Repo();
         foreach (var p in new[] { "info", "done", "data" }) Fb.Put(p + "/t1", Fb.Info("t1"));
         int ok = 0, failed = 0;
-        // The stand-in database has no failure mode: take its tree away for the one frame of the second removal.
-        var root = typeof(FirebaseDatabase).GetField("Root", BindingFlags.Static | BindingFlags.NonPublic);
-        var tree = root.GetValue(null);
+        // The tree is away for the one frame of the second removal.
         Engine.Run(() => repo.DeleteTrackInfo("t1", () => ok++, () => failed++));
-        root.SetValue(null, null);
-        Engine.Step();
-        root.SetValue(null, tree);
+        Fb.WithoutTree(() => Engine.Step());
         Engine.RunFor(0.1f);
         Assert.Equal((0, 1), (ok, failed));
         Assert.Null(Fb.Json("info/t1"));
@@ -169,12 +174,7 @@ public class FirebaseRepoTests : GameTest
         repo.OnAuthRetrieveFailed = () => failed++;
         Engine.Run(() => repo.RetrieveAuthData("u1"));
         Engine.Step();
-        var root = typeof(FirebaseDatabase).GetField("Root", BindingFlags.Static | BindingFlags.NonPublic);
-        var tree = root.GetValue(null);
-        root.SetValue(null, null);
-        Engine.Run(() => repo.RetrieveAuthData("u1"));
-        Engine.Step();
-        root.SetValue(null, tree);
+        Fb.WithoutTree(() => { Engine.Run(() => repo.RetrieveAuthData("u1")); Engine.Step(); });
         Assert.Equal(("Ace", 1), (got, failed));
     }
 
