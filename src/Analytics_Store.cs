@@ -13,11 +13,11 @@ public class Analytics_Store : MonoBehaviour
 
     public void OpenedPurchaseUnlockEverything()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Pre Purchase Unlock Everything", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
 
     }
 
@@ -26,11 +26,11 @@ public class Analytics_Store : MonoBehaviour
     /// </summary>
     public void ClickedYesToPurchase()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Tried To Purchase Unlock Everything", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
 
     /// <summary>
@@ -38,11 +38,11 @@ public class Analytics_Store : MonoBehaviour
     /// </summary>
     public void ClickedNoToPurchase()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Closed Unlock Everything Screen", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
     //Unlock Everything//
 
@@ -50,30 +50,30 @@ public class Analytics_Store : MonoBehaviour
     //Remove Ads//
     public void OpenedPurchaseRemoveAds()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Pre Purchase Remove Ads", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
 
     }
 
     public void ClickedYesToRemoveAds()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Tried To Purchase Remove Ads", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
 
     public void ClickedNoToRemoveAds()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Closed Remove Ads Screen", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
     //Remove Ads//
 
@@ -83,11 +83,11 @@ public class Analytics_Store : MonoBehaviour
     //Coins//
     public void OpenedPurchaseCoinsScreen()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Opened Coin Screen", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
 
     }
 
@@ -96,38 +96,38 @@ public class Analytics_Store : MonoBehaviour
     /// </summary>
     public void ClickedYesToCoins250()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Tried To Purchase 250 Coins", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
 
     public void ClickedYesToCoins1000()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Tried To Purchase 1000 Coins", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
 
     public void ClickedYesToCoins2500()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Tried To Purchase 2500 Coins", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
 
     public void ClickedNoToCoinsScreen()
     {
-        var U = "InStore";
-        var V = new Dictionary<string, object>() {
+        var eventName = "InStore";
+        var parameters = new Dictionary<string, object>() {
             { "Closed Coins Screen", 1 },
         };
-        Analytics.CustomEvent(U, V);
+        Analytics.CustomEvent(eventName, parameters);
     }
     //Coins//
 }
