@@ -131,8 +131,7 @@ public class AdCheck : Singleton<AdCheck>
 
         if (PlayerPrefs.HasKey("lastadtime"))
         {
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("lastadtime"));
-            LastTime = DateTime.FromBinary(temp);
+            LastTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("lastadtime")));
         }
         else
         {
@@ -141,8 +140,7 @@ public class AdCheck : Singleton<AdCheck>
 
         if (PlayerPrefs.HasKey("InitialPlayTime"))
         {
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("InitialPlayTime"));
-            InitialPlayTime = DateTime.FromBinary(temp);
+            InitialPlayTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("InitialPlayTime")));
         }
         else
         {
@@ -178,8 +176,7 @@ public class AdCheck : Singleton<AdCheck>
     {
         currentTime = DateTime.Now;
         PlayerPrefs.SetString("lastadtime", currentTime.ToBinary().ToString());
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("lastadtime"));
-        LastTime = DateTime.FromBinary(temp);
+        LastTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("lastadtime")));
     }
 
     /// <summary>

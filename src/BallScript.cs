@@ -264,7 +264,7 @@ public class BallScript : MonoBehaviour
             //Spawn a hit effect if one is set
             if (BallHitEffect != null)
             {
-                GameObject HitEffect = Instantiate(BallHitEffect, transform.position, Quaternion.identity);
+                Instantiate(BallHitEffect, transform.position, Quaternion.identity);
             }
 
             StartCoroutine(DoDelayedShot(delay, currentForce));
@@ -301,7 +301,7 @@ public class BallScript : MonoBehaviour
         {
             case ("water"):
                 {
-                    GameObject splash = (GameObject)Instantiate(m_gameScript.splashSound, transform.position, Quaternion.identity);
+                    Instantiate(m_gameScript.splashSound, transform.position, Quaternion.identity);
                     m_gameScript.waterHazard.SetActive(true);
                     // Pops the banner up and back to zero, 0.75 s each way.
                     m_gameScript.waterHazard.transform.DOScale(1, .75f).SetEase(Ease.InBack).OnComplete(
@@ -310,7 +310,7 @@ public class BallScript : MonoBehaviour
                 }
             case ("OutOfBounds"):
                 {
-                    GameObject OBSound = (GameObject)Instantiate(m_gameScript.outOfBoundsSound, transform.position, Quaternion.identity);
+                    Instantiate(m_gameScript.outOfBoundsSound, transform.position, Quaternion.identity);
                     m_gameScript.outOfBounds.SetActive(true);
                     m_gameScript.outOfBounds.transform.DOScale(1, .75f).SetEase(Ease.InBack).OnComplete(
                         () => { m_gameScript.outOfBounds.transform.DOScale(0, .75f).SetEase(Ease.InBack); });

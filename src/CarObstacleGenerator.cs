@@ -13,7 +13,7 @@ public class CarObstacleGenerator : MonoBehaviour {
 	}
 	
 	public void CreateCar(){
-		GameObject tmpCar = GameObject.Instantiate (cars[UnityEngine.Random.Range(0,cars.Length)],StartPos.position, Quaternion.identity) as GameObject;
+		Instantiate (cars[UnityEngine.Random.Range(0,cars.Length)],StartPos.position, Quaternion.identity);
 	}
 
 	/// <summary>

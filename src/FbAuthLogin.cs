@@ -18,6 +18,6 @@ public class FbAuthLogin : FirebaseAuthView
     public void LoginButtonPressed()
     {
         StatusText.text = "Logging in.....";
-        FirebaseAuthHandler.Instance.Login(EmailAddress.text.ToString(), Password.text.ToString(), null);
+        FirebaseAuthHandler.Instance.Login(EmailAddress.text, Password.text, null);
     }
 }

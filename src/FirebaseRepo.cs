@@ -443,10 +443,9 @@ public class FirebaseRepo : ScriptableObject
     {
         Debug.Log("FirebaseRepo: Retriving track Image trackId=" + trackId);
         // Images larger than 1 MiB (1,048,576 bytes) fail to download and yield null.
-        var t_length = 1024 * 1024;
         FirebaseStorage.GetInstance
             ("gs://YOUR_STORAGE_BUCKET.appspot.com").
-            GetReference("TrackImages").Child(trackId + ".jpg").GetBytesAsync(t_length).ContinueWithOnMainThread(task =>
+            GetReference("TrackImages").Child(trackId + ".jpg").GetBytesAsync(1024 * 1024).ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted || task.IsCanceled)
                 {
@@ -481,10 +480,9 @@ public class FirebaseRepo : ScriptableObject
             return;
         }
 
-        byte[] bytes = new byte[0];
         // JPEG quality 90 of 100; the object is named trackId + ".jpg", the same name
         // RetriveTrackImageSprite reads.
-        bytes = tex.EncodeToJPG(90);
+        byte[] bytes = tex.EncodeToJPG(90);
 
         FirebaseStorage.GetInstance
             ("gs://YOUR_STORAGE_BUCKET.appspot.com")
@@ -541,8 +539,8 @@ public class FirebaseRepo : ScriptableObject
                         // number of votes, e.g. 9 stars over 2 votes gives 4.5 + 0.000000002 =
                         // 4.500000002.
                         trackInfoItem.trackRating =
-                            ((double)trackInfoItem.starsCount / (double)trackInfoItem.ratedCount) +
-                            ((double)trackInfoItem.ratedCount / 1000000000.0);
+                            ((double)trackInfoItem.starsCount / trackInfoItem.ratedCount) +
+                            (trackInfoItem.ratedCount / 1000000000.0);
                     }
 
                     // increse play count and update

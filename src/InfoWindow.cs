@@ -48,7 +48,7 @@ public class InfoWindow : MonoBehaviour
         Description.text = description;
         CreateShopItem(Icon.name);
         if (!string.IsNullOrEmpty(IAPID))
-            Cost.text = Purchaser.m_StoreController.products.WithID(IAPID).metadata.localizedPriceString.ToString();
+            Cost.text = Purchaser.m_StoreController.products.WithID(IAPID).metadata.localizedPriceString;
         else
             Cost.text = cost;
     }
@@ -61,11 +61,10 @@ public class InfoWindow : MonoBehaviour
     /// 
     public void CreateShopItem(string itemName)
     {
-        Vector3 temp = new Vector3();
         Vector3 scaletemp = new Vector3();
         GameObject rotationItem;
-        rotationItem = Instantiate(FindBall(itemName), temp, Quaternion.identity);
-        rotationItem.transform.parent = transform.Find("ItemPosition").transform;
+        rotationItem = Instantiate(FindBall(itemName), Vector3.zero, Quaternion.identity);
+        rotationItem.transform.parent = transform.Find("ItemPosition");
         rotationItem.transform.localPosition = Vector3.zero;
 
         if (Icon.sprite.name.Contains("ball"))

@@ -67,6 +67,6 @@ public class LocalRepo
     public bool DoesLocalVersionsExist()
     {
         string localFolder = Path.Combine(Application.persistentDataPath, "tracks");
-        return Directory.Exists(localFolder) ? true : false;
+        return Directory.Exists(localFolder);
     }
 }

@@ -68,24 +68,24 @@ public class ShopItemProperties : MonoBehaviour {
 		// display.
 		if (PlayerPrefs.HasKey ("FirstTimePlayer") == false) {
 		
-			Price.GetComponent<Text> ().text = "FREE";
+			Price.text = "FREE";
 		
 			return;
 		}
 
 		if (IsInAppPurchase == true && PlayerPrefs.HasKey ("FirstTimePlayer") == true && IsOwned == false) {
 		
-			Price.GetComponent<Text> ().text = PriceLocalizer.GetPrice (itemCode);
+			Price.text = PriceLocalizer.GetPrice (itemCode);
 		
 		} else {
 		
-			Price.GetComponent<Text> ().text = cost.ToString ();
+			Price.text = cost.ToString ();
 		
 		}
 
 		if (cost <= 0f && IsInAppPurchase == false) {
 		
-			Price.GetComponent<Text> ().text = "FREE";
+			Price.text = "FREE";
 		
 		}
 
@@ -168,10 +168,10 @@ public class ShopItemProperties : MonoBehaviour {
 				}
 
 				Debug.Log("Bought the " + icon.name);
-				string evt2 = "Selected Ball";
-				var parameters2 = new Dictionary <string, object> ();
-				parameters2.Add (icon.name, 1);
-				Analytics.CustomEvent (evt2, parameters2);
+				string evt = "Selected Ball";
+				var parameters = new Dictionary <string, object> ();
+				parameters.Add (icon.name, 1);
+				Analytics.CustomEvent (evt, parameters);
 			}
 
 

@@ -67,13 +67,13 @@ public class Torlarix_AdsHandler : MonoBehaviour
     private void _AdmobInterstitialAd_OnAdLoaded(object sender, System.EventArgs e)
     {
         FindObjectOfType<GameScript>().DisableLoadingScreen();
-        Debug.Log(this.GetType().ToString() + " - OnAdLoadedded() Fired.");
+        Debug.Log(this.GetType() + " - OnAdLoadedded() Fired.");
     }
 
     private void _AdmobInterstitialAd_OnAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
     {
         FindObjectOfType<GameScript>().DisableLoadingScreen();
-        Debug.Log(this.GetType().ToString() + " - OnAdFailedToLoadoad Fired.");
+        Debug.Log(this.GetType() + " - OnAdFailedToLoadoad Fired.");
     }
 
     private void OnDisable()

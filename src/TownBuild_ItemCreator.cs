@@ -154,8 +154,7 @@ public class TownBuild_ItemCreator : MonoBehaviour
 
         // Drops the 7 characters of the "(Clone)" suffix that Instantiate appends. For example,
         // "House(Clone)" becomes "House".
-        string newName = newItem.name.Substring(0, newItem.name.Length - 7);
-        newItem.name = newName;
+        newItem.name = newItem.name.Substring(0, newItem.name.Length - 7);
 
         itemCreatedScreen.OpenWindow(1, 0);
 
