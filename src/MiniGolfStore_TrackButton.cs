@@ -227,10 +227,10 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
     public void DisableAllButton()
     {
         // Only active track buttons are found. Hidden ones refresh in their own OnEnable.
-        MiniGolfStore_TrackButton[] everyBallButton = FindObjectsOfType<MiniGolfStore_TrackButton>();
-        foreach (MiniGolfStore_TrackButton ballbutton in everyBallButton)
+        MiniGolfStore_TrackButton[] everyTrackButton = FindObjectsOfType<MiniGolfStore_TrackButton>();
+        foreach (MiniGolfStore_TrackButton trackButton in everyTrackButton)
         {
-            ballbutton.DisableButton();
+            trackButton.DisableButton();
         }
     }
 

@@ -131,8 +131,8 @@ public class TownBuild_ItemCreator : MonoBehaviour
             newItem.AddComponent<TownBuilder_Item>();
             foreach (Transform item in newItem.transform)
             {
-                BoxCollider jsi = item.GetComponent<BoxCollider>();
-                if (jsi != null) jsi.enabled = true;
+                BoxCollider childCollider = item.GetComponent<BoxCollider>();
+                if (childCollider != null) childCollider.enabled = true;
             }
         }
         

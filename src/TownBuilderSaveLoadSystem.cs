@@ -170,18 +170,18 @@ public class TownBuilder_Json_SaveSystem : MonoBehaviour
 
             foreach (JTownItem item in itemHolder.data)
             {
-                foreach (GameObject go1 in prefabList.PrefabList)
+                foreach (GameObject prefab in prefabList.PrefabList)
                 {
-                    if (go1 == null)
+                    if (prefab == null)
                     {
                         Debug.LogError(
                             $"There is a prefab missing from the jelly town prefab list, please either remove this slot or add the prefab {item.Name}");
                         continue;
                     }
 
-                    if (item.Name == go1.name)
+                    if (item.Name == prefab.name)
                     {
-                        go = Instantiate(go1, new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.identity);
+                        go = Instantiate(prefab, new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.identity);
                         if (go.tag == "Track")
                         {
                             go.AddComponent<TownBuilder_Item>();
@@ -220,18 +220,18 @@ public class TownBuilder_Json_SaveSystem : MonoBehaviour
 
             foreach (JTownItem item in itemHolder.data)
             {
-                foreach (GameObject go1 in prefabList.PrefabList)
+                foreach (GameObject prefab in prefabList.PrefabList)
                 {
-                    if (go1 == null)
+                    if (prefab == null)
                     {
                         Debug.LogError(
                             $"There is a prefab missing from the jelly town prefab list, please either remove this slot or add the prefab{item.Name}");
                         continue;
                     }
 
-                    if (item.Name == go1.name)
+                    if (item.Name == prefab.name)
                     {
-                        go = Instantiate(go1, new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.identity);
+                        go = Instantiate(prefab, new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.identity);
                         if (go.tag == "Track")
                         {
                             go.AddComponent<TownBuilder_Item>();
@@ -262,18 +262,18 @@ public class TownBuilder_Json_SaveSystem : MonoBehaviour
 
         foreach (JTownItem item in itemHolder.data)
         {
-            foreach (GameObject go1 in prefabList.PrefabList)
+            foreach (GameObject prefab in prefabList.PrefabList)
             {
-                if (go1 == null)
+                if (prefab == null)
                 {
                     Debug.LogError(
                         $"There is a prefab missing from the jelly town prefab list, please either remove this slot or add the prefab{item.Name}");
                     continue;
                 }
 
-                if (item.Name == go1.name)
+                if (item.Name == prefab.name)
                 {
-                    go = Instantiate(go1, new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.identity);
+                    go = Instantiate(prefab, new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.identity);
                     if (go.tag == "Track")
                     {
                         go.AddComponent<TownBuilder_Item>();

@@ -177,11 +177,11 @@ public class TownBuilder_Item : MonoBehaviour
         {
             foreach (Renderer renderers in GetComponentsInChildren<Renderer>())
             {
-                foreach (Material mat1 in renderers.materials)
+                foreach (Material material in renderers.materials)
                 {
-                    if (mat1.HasProperty("_Color"))
+                    if (material.HasProperty("_Color"))
                     {
-                        materials.Add(mat1);
+                        materials.Add(material);
                     }
 
                 }
@@ -240,13 +240,13 @@ public class TownBuilder_Item : MonoBehaviour
 
     public void FindButton()
     {
-        foreach (TownBuilder_ItemButton go in Resources.FindObjectsOfTypeAll(
+        foreach (TownBuilder_ItemButton button in Resources.FindObjectsOfTypeAll(
             typeof(TownBuilder_ItemButton)))
         {
             if (gameObject.name
-                .Contains(go.gameObject.name))
+                .Contains(button.gameObject.name))
             {
-                ItemButton = go;
+                ItemButton = button;
             }
         }
     }

@@ -128,15 +128,15 @@ public class TrackSlotsController : MonoBehaviour
             {
                 int price = i <= purchasedTrackSlotCount ? 0 : GetTrackPrice(i);
 
-                TrackSlotPanel urackSlotPanel = Instantiate(trackSotsPrefab, trackSlotsParent).GetComponent<TrackSlotPanel>();
+                TrackSlotPanel trackSlotPanel = Instantiate(trackSotsPrefab, trackSlotsParent).GetComponent<TrackSlotPanel>();
                 if (price > 0)
                 {
-                    urackSlotPanel.SetTrackInfo(string.Empty, string.Empty, 0, 0, "locked", null, price);
+                    trackSlotPanel.SetTrackInfo(string.Empty, string.Empty, 0, 0, "locked", null, price);
                     return;
                 }
                 else
                 {
-                    urackSlotPanel.SetTrackInfo(string.Empty, string.Empty, 0, 0, "unlocked", null, price);
+                    trackSlotPanel.SetTrackInfo(string.Empty, string.Empty, 0, 0, "unlocked", null, price);
                 }
             }
         }
@@ -165,7 +165,7 @@ public class TrackSlotsController : MonoBehaviour
         UIManager.ShowUiElement("CreatingTrackPanel", "TrackSlots");
         UIManager.HideUiElement("TrackListPanel", "TrackSlots");
 
-        ItemHolder itemHodler = new ItemHolder
+        ItemHolder itemHolder = new ItemHolder
         {
             UserId = SaveAndLoadHandler.Instance.miniGolfRepo.GetUserId(),
             data = new List<JTownItem>()
@@ -173,7 +173,7 @@ public class TrackSlotsController : MonoBehaviour
 
         TrackInfoItemHolder trackInfoItem = new TrackInfoItemHolder()
         {
-            trackId = itemHodler.trackId,
+            trackId = itemHolder.trackId,
             creatorName = PlayGamesManager.Instance.DisplayName,
             UserId = SaveAndLoadHandler.Instance.miniGolfRepo.GetUserId(),
             trackStatus = "creating",
@@ -183,12 +183,12 @@ public class TrackSlotsController : MonoBehaviour
             trackRating = DateTime.Now.ToFileTimeUtc() / 1e+20,
         };
 
-        SaveAndLoadHandler.Instance.miniGolfRepo.PushTrackData(itemHodler, () =>
+        SaveAndLoadHandler.Instance.miniGolfRepo.PushTrackData(itemHolder, () =>
         {
             SaveAndLoadHandler.Instance.miniGolfRepo.PushTrackInfo(trackInfoItem, () =>
             {
                 PlayerPrefs.SetString("TrackOpenMode", "creator");
-                PlayerPrefs.SetString("TrackToLoad", itemHodler.trackId);
+                PlayerPrefs.SetString("TrackToLoad", itemHolder.trackId);
                 GlobalSettings.Instance.CanPlaceItems = true;
                 //Show loading screen
                 LoadingScreenManager.instance.ShowLoadingScreen(LoadinScreenType.randomBgRandomText, () =>

@@ -178,11 +178,11 @@ public class UnlockableItems : MonoBehaviour
         CompleteAllAnimations(collectButton);
         collectButton.transform.DOScale(0f, 0f);
 
-        foreach (var gameObject in createdCards)
+        foreach (var card in createdCards)
         {
-            gameObject.transform.SetParent(parent);
+            card.transform.SetParent(parent);
             currentDelay += timeBetweenScaling;
-            gameObject.transform.DOScale(0f, 0.4f).SetDelay(currentDelay).SetEase(Ease.InBack).OnComplete(() => Destroy(gameObject));
+            card.transform.DOScale(0f, 0.4f).SetDelay(currentDelay).SetEase(Ease.InBack).OnComplete(() => Destroy(card));
         }
 
         currentOpenBag.transform.DORestart(true);
