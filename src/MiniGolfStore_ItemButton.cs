@@ -81,7 +81,7 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
 
         if (Prefab != null)
         {
-            IsUnlocked = (PlayerPrefs.HasKey(Prefab.name + "Unlocked"));
+            IsUnlocked = PlayerPrefs.HasKey(Prefab.name + "Unlocked");
             if (IsUnlocked)
             {
                 DisableButton();
@@ -99,7 +99,7 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
     }
     public bool SetIsUnlocked(string name)
     {
-        return IsUnlocked = (PlayerPrefs.HasKey(name + "Unlocked"));
+        return IsUnlocked = PlayerPrefs.HasKey(name + "Unlocked");
     }
 
     void Start()
@@ -197,7 +197,7 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
     {
         DisableAllButton();
 
-        IsUnlocked = (PlayerPrefs.HasKey(Prefab.name + "Unlocked"));
+        IsUnlocked = PlayerPrefs.HasKey(Prefab.name + "Unlocked");
 
         if (IsUnlocked)
         {
@@ -218,7 +218,7 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
     public void DisableButton()
     {
         if (Prefab != null)
-            IsUnlocked = (PlayerPrefs.HasKey(Prefab.name + "Unlocked"));
+            IsUnlocked = PlayerPrefs.HasKey(Prefab.name + "Unlocked");
         if (IsUnlocked)
         {
             Debug.Log("disbaling the button");
@@ -267,7 +267,7 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
         CostWindow.SetActive(true);
         equipStatus.SetActive(false);
         equipedStatus.SetActive(false);
-        CoinCostLabel.text = (CoinCost.ToString());
+        CoinCostLabel.text = CoinCost.ToString();
         ComingSoon.SetActive(false);
 
 
@@ -281,7 +281,7 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
         InStockWindow.SetActive(false);
         CostWindow.SetActive(false);
         ComingSoon.SetActive(true);
-        TitleLabel.text = ("Coming Soon");
+        TitleLabel.text = "Coming Soon";
         IconToSwitch.sprite = comingSoon;
         IconToSwitch.color = Color.black;
 
@@ -302,8 +302,8 @@ public class MiniGolfStore_ItemButton : MonoBehaviour
     /// </summary>
     public void SetTitleAndIcon(Sprite icon, string title)
     {
-        gameObject.name = (title);
-        TitleLabel.text = (title);
+        gameObject.name = title;
+        TitleLabel.text = title;
         IconToSwitch.sprite = icon;
         this.Icon = icon;
     }

@@ -78,7 +78,7 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
 
         if (Icon != null)
         {
-            IsUnlocked = (PlayerPrefs.HasKey(Icon.name + "Unlocked"));
+            IsUnlocked = PlayerPrefs.HasKey(Icon.name + "Unlocked");
             if (IsUnlocked)
             {
                 DisableButton();
@@ -96,7 +96,7 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
     }
     public bool SetIsUnlocked(string name)
     {
-        return IsUnlocked = (PlayerPrefs.HasKey(name + "Unlocked"));
+        return IsUnlocked = PlayerPrefs.HasKey(name + "Unlocked");
     }
 
     void Start()
@@ -190,7 +190,7 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
     {
         DisableAllButton();
 
-        IsUnlocked = (PlayerPrefs.HasKey(Icon.name + "Unlocked"));
+        IsUnlocked = PlayerPrefs.HasKey(Icon.name + "Unlocked");
 
         if (IsUnlocked)
         {
@@ -211,7 +211,7 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
     public void DisableButton()
     {
         if (Icon != null)
-            IsUnlocked = (PlayerPrefs.HasKey(Icon.name + "Unlocked"));
+            IsUnlocked = PlayerPrefs.HasKey(Icon.name + "Unlocked");
         if (IsUnlocked)
         {
             Debug.Log("disbaling the button");
@@ -255,7 +255,7 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
         CostWindow.SetActive(true);
         equipStatus.SetActive(false);
         equipedStatus.SetActive(false);
-        CoinCostLabel.text = (CoinCost.ToString());
+        CoinCostLabel.text = CoinCost.ToString();
         ComingSoon.SetActive(false);
 
 
@@ -269,7 +269,7 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
         InStockWindow.SetActive(false);
         CostWindow.SetActive(false);
         ComingSoon.SetActive(true);
-        TitleLabel.text = ("Coming Soon");
+        TitleLabel.text = "Coming Soon";
         IconToSwitch.sprite = comingSoon;
         IconToSwitch.color = Color.black;
 
@@ -291,8 +291,8 @@ public class MiniGolfStore_TrackButton : MonoBehaviour
     /// </summary>
     public void SetTitleAndIcon(Sprite icon, string title)
     {
-        gameObject.name = (title);
-        TitleLabel.text = (title);
+        gameObject.name = title;
+        TitleLabel.text = title;
         IconToSwitch.sprite = icon;
         this.Icon = icon;
     }

@@ -2,8 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class
-    TownBuilder_ItemButton : MonoBehaviour
+public class TownBuilder_ItemButton : MonoBehaviour
 {
     public GameObject Prefab;
     public string ButtonName;
