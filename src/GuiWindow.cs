@@ -81,9 +81,9 @@ public abstract class GuiWindow : MonoBehaviour
     public virtual void OpenObject(Transform thing, float comeInScale, float duration, float delay)
     {
         transform.DOComplete();
-        Vector3 originPos = thing.localScale;
+        Vector3 originScale = thing.localScale;
         thing.localScale = thing.localScale * comeInScale;
-        thing.transform.DOScale(originPos, duration).SetDelay(delay);
+        thing.transform.DOScale(originScale, duration).SetDelay(delay);
 
     }
 

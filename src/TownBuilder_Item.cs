@@ -175,9 +175,9 @@ public class TownBuilder_Item : MonoBehaviour
 
         else
         {
-            foreach (Renderer renderers in GetComponentsInChildren<Renderer>())
+            foreach (Renderer childRenderer in GetComponentsInChildren<Renderer>())
             {
-                foreach (Material material in renderers.materials)
+                foreach (Material material in childRenderer.materials)
                 {
                     if (material.HasProperty("_Color"))
                     {
